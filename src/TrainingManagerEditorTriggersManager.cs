@@ -1,3 +1,4 @@
+using TellaDor.Services.TrainingManager;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using TellaDor.Services.TrainingManager;
 using System.Collections.Generic;
 using MojoSharp.IO;
 using MojoSharp.Parseator.Report;
