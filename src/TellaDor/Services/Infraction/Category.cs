@@ -1,0 +1,12 @@
+namespace TellaDor.Services.Infraction
+{
+    /// <summary>
+    /// What an infraction puts at risk.
+    /// </summary>
+    public enum Category
+    {
+        Security,
+        Efficiency,
+        Other
+    }
+}

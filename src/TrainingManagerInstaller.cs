@@ -1,0 +1,35 @@
+using MojoSharp.Context;
+using MojoSharp.Machine;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Locutions;
+using Zenject;
+
+/// <summary>
+/// Binds the training manager's services: settings, exercise context, script machine parts,
+/// environment, screens, GUI, infractions, input, locutions and the exercise clock.
+/// </summary>
+public class TrainingManagerInstaller : MonoInstaller
+{
+    public override void InstallBindings()
+    {
+        Container.BindInstance<IConfiguration>(ConfigurationFromFile.Load(ConfigurationFromFile.DefaultPath));
+        Container.Bind<IContextService>().To<ContextService>().AsSingle();
+        Container.Bind<Context>().AsSingle();
+        Container.Bind<MainThreadHelper>().AsSingle();
+
+        Container.BindAllInterfaces<TMEnvironmentService>().To<TMEnvironmentService>().AsSingle();
+        Container.Bind<ISpecialScreenService>().To<SpecialScreenService>().AsSingle();
+        Container.Bind<IDriverTargetService>().To<DriverTargetService>().AsSingle();
+        Container.Bind<IGUIService>().To<GUIService>().AsSingle();
+        Container.Bind<IInfractionService>().To<InfractionService>().AsSingle();
+        Container.BindAllInterfaces<InputService>().To<InputService>().AsSingle();
+        Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().FromGameObject().AsSingle();
+
+        // One clock under both names.
+        Container.Bind<SMKTimeManager>().To<JALTALORTimeManager>().AsSingle();
+        Container.Bind<JALTALORTimeManager>().AsSingle();
+        Container.Bind<ITickable>().To<JALTALORTimeManager>().AsSingle();
+    }
+}

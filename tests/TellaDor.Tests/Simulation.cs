@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using MojoSharp.Compilator;
+using MojoSharp.Machine;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Tests
+{
+    /// <summary>
+    /// Plays the host: an empty scene, the project's installer in a container, and frames that run
+    /// the engine loop, the tickables and the main-thread queue.
+    /// </summary>
+    public sealed class Simulation : IDisposable
+    {
+        public readonly DiContainer Container = new DiContainer();
+        public readonly List<string> Logs = new List<string>();
+        public readonly List<string> Errors = new List<string>();
+        private List<ITickable> _tickables;
+
+        public Simulation()
+        {
+            EngineLoop.Reset();
+            Application.logMessageReceived += OnLog;
+            var installer = new GameObject("Installers").AddComponent<TrainingManagerInstaller>();
+            Container.Inject(installer);
+            installer.InstallBindings();
+        }
+
+        public T Resolve<T>() => Container.Resolve<T>();
+
+        public void Initialize()
+        {
+            foreach (var initializable in Container.ResolveAll<IInitializable>())
+                initializable.Initialize();
+        }
+
+        public VirtualMachine Run(string script)
+        {
+            var machine = Container.Instantiate<VirtualMachine>();
+            machine.Run(new Compiler().Compile(script));
+            return machine;
+        }
+
+        public void Frame()
+        {
+            EngineLoop.RunFrame();
+            foreach (var tickable in _tickables ??= Container.ResolveAll<ITickable>())
+                tickable.Tick();
+            Container.Resolve<MainThreadHelper>().Update();
+            Thread.Sleep(1);
+        }
+
+        /// <summary>Runs frames until the condition holds, then one more.</summary>
+        public void RunUntil(Func<bool> done, int maxFrames = 5000)
+        {
+            for (var frame = 0; !done(); frame++)
+            {
+                if (frame == maxFrames)
+                    throw new TimeoutException();
+                Frame();
+            }
+            Frame();
+        }
+
+        public void RunScript(string script)
+        {
+            var machine = Run(script);
+            RunUntil(() => !machine.IsRunning);
+        }
+
+        /// <summary>Writes a silent WAV file of the given length.</summary>
+        public static void WriteWav(string path, float seconds)
+        {
+            const int rate = 8000;
+            var samples = (int)(rate * seconds);
+            using var writer = new BinaryWriter(File.Create(path));
+            writer.Write("RIFF".ToCharArray());
+            writer.Write(36 + samples);
+            writer.Write("WAVEfmt ".ToCharArray());
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(rate);
+            writer.Write(rate);
+            writer.Write((short)1);
+            writer.Write((short)8);
+            writer.Write("data".ToCharArray());
+            writer.Write(samples);
+            writer.Write(new byte[samples]);
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type)
+        {
+            lock (Logs)
+                (type == LogType.Error ? Errors : Logs).Add(condition);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+        }
+    }
+}
