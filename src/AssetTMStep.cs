@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services.TrainingManager;
 using System.Collections.Generic;
 using MojoSharp.SmartObjects;
 using TellaDor.Graphics;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TellaDor.Services.TrainingManager;
 using MojoSharp.SmartObjects;
 using TellaDor;
 using Sprache;

@@ -1,14 +1,17 @@
 using MojoSharp.Context;
 using MojoSharp.Machine;
+using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Locutions;
+using TellaDor.Services.TrainingManager;
 using Zenject;
 
 /// <summary>
 /// Binds the training manager's services: settings, exercise context, script machine parts,
-/// environment, screens, GUI, infractions, input, locutions and the exercise clock.
+/// environment, screens, GUI, infractions, input, locutions, the exercise clock, and the scene
+/// service that runs the exercise with its steps.
 /// </summary>
 public class TrainingManagerInstaller : MonoInstaller
 {
@@ -31,5 +34,10 @@ public class TrainingManagerInstaller : MonoInstaller
         Container.Bind<SMKTimeManager>().To<JALTALORTimeManager>().AsSingle();
         Container.Bind<JALTALORTimeManager>().AsSingle();
         Container.Bind<ITickable>().To<JALTALORTimeManager>().AsSingle();
+
+        Container.Bind<IExerciseConfiguration>().To<ExerciseConfiguration>().AsSingle();
+        Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
+        Container.BindAllInterfacesAndSelf<TrainingManagerSceneService>().To<TrainingManagerSceneService>().AsSingle();
+        Container.Bind<BaseTrainingManagerStep>().To<AssetTMStep>().AsSingle();
     }
 }

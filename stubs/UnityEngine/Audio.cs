@@ -24,6 +24,7 @@ namespace UnityEngine
         private float _startTime;
         private bool _playing;
 
+        [field: SerializeField]
         public AudioClip clip { get; set; }
 
         public bool isPlaying => _playing && clip != null && Time.time < _startTime + clip.length;

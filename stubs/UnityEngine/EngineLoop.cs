@@ -99,7 +99,7 @@ namespace UnityEngine
                 RunFrame(deltaTime);
         }
 
-        /// <summary>Empties the scene and restarts the clock.</summary>
+        /// <summary>Empties the scene, restarts the clock and releases the buttons.</summary>
         public static void Reset()
         {
             lock (Sync)
@@ -111,6 +111,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
+            Input.Clear();
         }
 
         /// <summary>The scene's game object of that name, if any.</summary>

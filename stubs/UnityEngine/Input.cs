@@ -14,6 +14,12 @@ namespace UnityEngine
                 Pressed[buttonName] = Time.frameCount + 1;
         }
 
+        internal static void Clear()
+        {
+            lock (Pressed)
+                Pressed.Clear();
+        }
+
         public static bool GetButtonDown(string buttonName)
         {
             lock (Pressed)

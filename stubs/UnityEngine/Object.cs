@@ -49,16 +49,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Deep copy of a game object with its components and children; references between the
-        /// copied objects point at the copies.
+        /// Copy of a game object with its components and children, as Unity makes it: each
+        /// component is new, with its serialized fields (public or [SerializeField]) copied deep;
+        /// references to objects of the copied hierarchy point at their copies.
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
             var source = original is Component c ? c.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             var copy = CopyHierarchy(source, null, map);
-            foreach (var pair in map.Where(p => p.Key is Component).ToList())
-                RemapFields(pair.Value, map);
+            foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList())
+                for (var type = pair.Key.GetType(); type != typeof(Component); type = type.BaseType)
+                    foreach (var field in SerializedFields(type))
+                        field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), map));
             copy.name = source.name + "(Clone)";
             return (T)map[original];
         }
@@ -70,25 +73,20 @@ namespace UnityEngine
             return copy;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return EngineLoop.Snapshot().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+        }
+
         private static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
             var copy = new GameObject(source.name, source.transform.GetType());
             copy.tag = source.tag;
             map[source] = copy;
-            foreach (var component in source.components)
-            {
-                Component clone = component is Transform ? copy.transform : (Component)component.MemberwiseClone();
-                if (component is Transform t)
-                    t.CopyLocalTo(copy.transform);
-                else
-                {
-                    clone.gameObject = copy;
-                    if (clone is MonoBehaviour behaviour)
-                        behaviour.started = false;
-                    copy.components.Add(clone);
-                }
-                map[component] = clone;
-            }
+            map[source.transform] = copy.transform;
+            source.transform.CopyLocalTo(copy.transform);
+            foreach (var component in source.components.Where(c => !(c is Transform)))
+                map[component] = copy.AddComponent(component.GetType());
             copy.transform.SetParent(parent, false);
             foreach (Transform child in source.transform)
                 CopyHierarchy(child.gameObject, copy.transform, map);
@@ -96,27 +94,39 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void RemapFields(Object target, Dictionary<Object, Object> map)
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            if (target is Transform)
-                return;
-            for (var type = target.GetType(); type != typeof(Component); type = type.BaseType)
+            return type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .Where(f => !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
+        }
+
+        private static object CopyValue(object value, Dictionary<Object, Object> map)
+        {
+            switch (value)
             {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    var value = field.GetValue(target);
-                    if (value is Object obj && map.TryGetValue(obj, out var mapped))
-                        field.SetValue(target, mapped);
-                    else if (value is IList list && !(value is Array && value.GetType().GetElementType().IsValueType))
+                case null:
+                    return null;
+                case Object obj:
+                    return map.TryGetValue(obj, out var mapped) ? mapped : obj;
+                case IList list when value is Array || value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>):
+                    var copy = value is Array array ? (IList)array.Clone() : (IList)Activator.CreateInstance(value.GetType());
+                    for (var i = 0; i < list.Count; i++)
                     {
-                        var copy = value is Array array ? (IList)array.Clone() : (IList)Activator.CreateInstance(value.GetType(), value);
-                        for (var i = 0; i < copy.Count; i++)
-                            if (copy[i] is Object item && map.TryGetValue(item, out var mappedItem))
-                                copy[i] = mappedItem;
-                        field.SetValue(target, copy);
+                        if (value is Array)
+                            copy[i] = CopyValue(list[i], map);
+                        else
+                            copy.Add(CopyValue(list[i], map));
                     }
-                }
+                    return copy;
             }
+            var type = value.GetType();
+            if (type.IsValueType || type == typeof(string) || (type.Attributes & TypeAttributes.Serializable) == 0)
+                return value;
+            var clone = Activator.CreateInstance(type, true);
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                foreach (var field in SerializedFields(t))
+                    field.SetValue(clone, CopyValue(field.GetValue(value), map));
+            return clone;
         }
 
         public override string ToString()
@@ -242,6 +252,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
+        [SerializeField]
         private bool _enabled = true;
 
         public bool enabled

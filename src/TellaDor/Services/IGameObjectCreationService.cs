@@ -1,3 +1,6 @@
+using System;
+using UnityEngine;
+
 namespace TellaDor.Services
 {
     /// <summary>
@@ -5,5 +8,7 @@ namespace TellaDor.Services
     /// </summary>
     public interface IGameObjectCreationService
     {
+        void GetEntity(string entityName, Action<GameObject> onLoaded);
+        void NetCreate(GameObject prefab, Action<GameObject> onCreated);
     }
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Tags a MultiTag can hold.
+/// </summary>
+public enum Tags
+{
+    Cone
+}

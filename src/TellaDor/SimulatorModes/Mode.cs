@@ -1,0 +1,10 @@
+namespace TellaDor.SimulatorModes
+{
+    /// <summary>
+    /// What the simulator is running.
+    /// </summary>
+    public enum Mode
+    {
+        Simulation
+    }
+}
