@@ -6,6 +6,7 @@ using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
+using VehicleDynamics;
 using Zenject;
 
 /// <summary>
@@ -29,6 +30,7 @@ public class TrainingManagerInstaller : MonoInstaller
         Container.Bind<IInfractionService>().To<InfractionService>().AsSingle();
         Container.BindAllInterfaces<InputService>().To<InputService>().AsSingle();
         Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().FromGameObject().AsSingle();
+        Container.BindAllInterfacesAndSelf<VehicleService>().To<VehicleService>().AsSingle();
 
         // One clock under both names.
         Container.Bind<SMKTimeManager>().To<JALTALORTimeManager>().AsSingle();
