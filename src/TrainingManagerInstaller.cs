@@ -11,8 +11,8 @@ using Zenject;
 
 /// <summary>
 /// Binds the training manager's services: settings, exercise context, script machine parts,
-/// environment, screens, GUI, infractions, input, locutions, the exercise clock, and the scene
-/// service that runs the exercise with its steps.
+/// environment, screens, GUI, infractions, input, locutions, the exercise clock, the vehicle, the
+/// data bus, coroutines, and the scene service that runs the exercise with its steps.
 /// </summary>
 public class TrainingManagerInstaller : MonoInstaller
 {
@@ -31,6 +31,9 @@ public class TrainingManagerInstaller : MonoInstaller
         Container.BindAllInterfaces<InputService>().To<InputService>().AsSingle();
         Container.Bind<IGlobalLocutionService>().To<GlobalLocutionService>().FromGameObject().AsSingle();
         Container.BindAllInterfacesAndSelf<VehicleService>().To<VehicleService>().AsSingle();
+        Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
+        Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
+        Container.BindAllInterfaces<CoroutineService>().To<CoroutineService>().AsSingle();
 
         // One clock under both names.
         Container.Bind<SMKTimeManager>().To<JALTALORTimeManager>().AsSingle();

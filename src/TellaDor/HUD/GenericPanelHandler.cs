@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Services;
-using TellaDor.Services.SceneHandlerUtils;
 using UnityEngine;
 using UnityEngine.UI;
 using VehicleDynamics;

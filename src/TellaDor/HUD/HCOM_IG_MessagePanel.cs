@@ -1,16 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using MojoSharp.SmartObjects;
 using TellaDor.HUD;
-using TellaDor.HUD.SocratesCare;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
-using TellaDor.Services.ItemManager;
 using TellaDor.Services.TrainingManager;
-using TellaDor.Services.VehicleItem;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -54,7 +50,7 @@ namespace TellaDor.HUD
                 // The cap is checked before the add, so up to five messages can be listed at once.
                 // The oldest is only hidden here and stays in the list's care until its fade
                 // coroutine ends.
-                if (infractionList.Count > 3)
+                if (infractionList.Count > 4)
                 {
                     GameObject go = (GameObject)infractionList[0];
                     infractionList.RemoveAt(0);

@@ -2,9 +2,7 @@ using TellaDor.Services.TrainingManager;
 using UnityEngine;
 using Zenject;
 using UnityEngine.U2D;
-using TMPro;
 using System;
-using TellaDor.Services.SettingsProvider;
 using Perception;
 
 namespace TellaDor.HUD {

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using TellaDor.HUD;
+using UnityEngine;
 
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Keeps the HUD messages on show and the text of the indications window, localized from the
-    /// message id.
+    /// Passes HUD messages to the HUD components that show messages, keeping those on show, and
+    /// keeps the text of the indications window, localized from the message id.
     /// </summary>
     public class GUIService : IGUIService
     {
@@ -18,11 +19,19 @@ namespace TellaDor.Services
         public void ShowMessage(IHUDMessage message)
         {
             _shownMessages.Add(message);
+            foreach (var component in Object.FindObjectsOfType<AbstractHComponentWithMessagingSupport>())
+            {
+                component.ShowMessage(message);
+            }
         }
 
         public void HideMessage(IHUDMessage message)
         {
             _shownMessages.RemoveAll(shown => shown.GetType() == message.GetType());
+            foreach (var component in Object.FindObjectsOfType<AbstractHComponentWithMessagingSupport>())
+            {
+                component.HideMessage(message);
+            }
         }
 
         public void ShowMessage(string messageId)

@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using Zenject;
 
 namespace TellaDor.Services.Infraction
 {
     /// <summary>
-    /// Counts the committed infractions and tells its subscribers of each one.
+    /// Counts the committed infractions, tells its subscribers of each one and writes it to the
+    /// data bus.
     /// </summary>
     public class InfractionService : IInfractionService
     {
+        [Inject]
+        private IDataBusService _databus;
+
         private readonly Dictionary<InfractionId, int> _counts = new Dictionary<InfractionId, int>();
 
         private event Action<InfractionEventData> AnyInfraction;
@@ -16,6 +21,7 @@ namespace TellaDor.Services.Infraction
         {
             _counts[infraction.Id] = Count(infraction.Id) + 1;
             AnyInfraction?.Invoke(infraction);
+            _databus.Write(DataBusKey.Infraction, infraction);
         }
 
         public int Count(InfractionId id)
