@@ -1,8 +1,5 @@
 using AGXUnity;
-using AGXUnity.Utils;
 using UnityEngine;
-using AGXUnity.Collide;
-using AGXUnity.Model;
 
 /// <summary>
 /// Checks the physics runtime and the native licence, and tries an unlock with LicenseString only

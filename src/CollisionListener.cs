@@ -1,5 +1,3 @@
-using AGXUnity;
-using AGXUnity.Model;
 using agx;
 using System;
 using UnityEngine;

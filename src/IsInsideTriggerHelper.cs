@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MojoSharp.Context;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;

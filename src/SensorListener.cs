@@ -1,4 +1,3 @@
-using AGXUnity.Model;
 using agx;
 using UnityEngine;
 using agxSDK;

@@ -33,6 +33,7 @@ public class TrainingManagerInstaller : MonoInstaller
         Container.BindAllInterfacesAndSelf<VehicleService>().To<VehicleService>().AsSingle();
         Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().AsSingle();
         Container.Bind<IDataBusService>().To<DataBusService>().AsSingle();
+        Container.Bind<IOrchestrator>().To<Orchestrator>().AsSingle();
         Container.BindAllInterfaces<CoroutineService>().To<CoroutineService>().AsSingle();
 
         // One clock under both names.

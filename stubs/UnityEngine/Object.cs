@@ -182,6 +182,11 @@ namespace UnityEngine
             return tag == value;
         }
 
+        public static GameObject FindWithTag(string tag)
+        {
+            return EngineLoop.Snapshot().FirstOrDefault(o => o.activeInHierarchy && o.tag == tag);
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

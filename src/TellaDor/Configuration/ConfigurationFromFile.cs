@@ -12,9 +12,19 @@ namespace TellaDor.Configuration
     {
         public static readonly string DefaultPath = Path.Combine(AppContext.BaseDirectory, "Settings", "Configuration.xml");
 
+        private ProductModelFromFile _productModel;
+
+        /// <summary>
+        /// The product the simulator runs.
+        /// </summary>
+        public string Product { get; set; }
+
         public string TMBaseProduct { get; set; }
         public string Country { get; set; }
         public string Language { get; set; }
+
+        [XmlIgnore]
+        public ProductModelFromFile ProductModel => _productModel ?? (_productModel = ProductModelFromFile.Load(Product, Country));
 
         public static ConfigurationFromFile Load(string path)
         {

@@ -5,6 +5,7 @@ namespace TellaDor.Configuration
     /// </summary>
     public interface IConfiguration
     {
+        ProductModelFromFile ProductModel { get; }
         string TMBaseProduct { get; }
         string Country { get; }
         string Language { get; }

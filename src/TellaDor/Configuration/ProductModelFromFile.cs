@@ -15,6 +15,11 @@ namespace TellaDor.Configuration
         public string ProductId { get; set; }
         public string ProductKey { get; set; }
 
+        /// <summary>
+        /// Resource path of the product's camera settings; empty for the ones set in the scene.
+        /// </summary>
+        public string CameraSettings { get; set; }
+
         public static ProductModelFromFile Load(string product, string country)
         {
             return XMLUtils.Load<ProductModelFromFile>(Path.Combine(Folder, product + "_" + country + ".xml"));

@@ -1,0 +1,9 @@
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Orchestrates the simulation's plugins; the parts bound here ask nothing of it yet.
+    /// </summary>
+    public class Orchestrator : IOrchestrator
+    {
+    }
+}
