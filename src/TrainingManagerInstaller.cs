@@ -5,6 +5,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Locutions;
+using TellaDor.Services.Orchestrator;
 using TellaDor.Services.TrainingManager;
 using VehicleDynamics;
 using Zenject;

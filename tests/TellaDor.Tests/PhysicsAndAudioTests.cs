@@ -7,6 +7,7 @@ using MojoSharp.Context;
 using MojoSharp.SmartObjects;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Orchestrator;
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;

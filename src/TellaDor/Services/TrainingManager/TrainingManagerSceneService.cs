@@ -6,6 +6,7 @@ using MojoSharp.IO;
 using MojoSharp.Machine;
 using MojoSharp.SmartObjects;
 using Sprache;
+using TellaDor.HUD;
 using UnityEngine;
 using Zenject;
 
@@ -14,7 +15,7 @@ namespace TellaDor.Services.TrainingManager
     /// <summary>
     /// Builds the exercise in the scene with the bound steps that apply to it, in their order,
     /// runs its runtime scripts, updates the steps and the main-thread queue each frame and
-    /// finalizes the steps at the end.
+    /// finalizes the steps at the end. The HUD's navigation system fills in the navigation hooks.
     /// </summary>
     public class TrainingManagerSceneService : ITrainingManagerSceneService, IInitializable, ITickable, IDisposable
     {
@@ -29,6 +30,10 @@ namespace TellaDor.Services.TrainingManager
 
         [Inject]
         private MainThreadHelper _mainThread;
+
+        public Action<GameObject> setNavigationSystemActive;
+        public Action stopNavigationSystem;
+        public HCOM_IG_NavigationSystem navSysHudController;
 
         private List<BaseTrainingManagerStep> _steps = new List<BaseTrainingManagerStep>();
         private readonly List<VirtualMachine> _machines = new List<VirtualMachine>();

@@ -1,4 +1,4 @@
-namespace TellaDor.Services
+namespace TellaDor.Services.Orchestrator
 {
     /// <summary>
     /// Orchestrates the simulation's plugins; the parts bound here ask nothing of it yet.

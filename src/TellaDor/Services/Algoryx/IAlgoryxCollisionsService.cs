@@ -1,0 +1,9 @@
+namespace TellaDor.Services.Algoryx
+{
+    /// <summary>
+    /// The physics engine's collisions.
+    /// </summary>
+    public interface IAlgoryxCollisionsService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    /// <summary>
+    /// A plugin of the orchestrator.
+    /// </summary>
+    public interface IOrchestratorPlugin
+    {
+    }
+}
