@@ -6,7 +6,6 @@ using Zenject;
 
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services;
-using TellaDor.Util;
 using UnityEngine;
 
 public class FreeRoutesInstaller : SMKMonoInstaller

@@ -1,11 +1,13 @@
 using MojoSharp.Context;
 using MojoSharp.Machine;
+using RouteCreator;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
+using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 
@@ -41,5 +43,7 @@ public class TrainingManagerInstaller : MonoInstaller
         Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
         Container.BindAllInterfacesAndSelf<TrainingManagerSceneService>().To<TrainingManagerSceneService>().AsSingle();
         Container.Bind<BaseTrainingManagerStep>().To<AssetTMStep>().AsSingle();
+        Container.Bind<BaseTrainingManagerStep>().To<CircuitLineTMStep>().AsSingle();
+        Container.BindFactory<Vector3, int, int, TmCircuitLineNode, TmCircuitLineNode.Factory>().FromGameObject();
     }
 }

@@ -1,25 +1,14 @@
-using DG.Tweening;
 using RouteCreator;
 using TellaDor;
 using TellaDor.Graphics;
 using TellaDor.SimulatorModes;
 using System;
 using System.Collections.Generic;
-using Ookii.Dialogs;
 using System.Linq;
 using System.Security.Cryptography;
-using RouteCreator.Enums;
-using AntennaMap;
 
 using Zenject;
 using UnityEngine;
-using UnityEngine.AI;
-using Rewired;
-using CerberusKernelDLL;
-using Sirenix.Utilities;
-using SMKcerberusSRA;
-using TrackEditor;
-using UnityEngine.Video;
 
 namespace RouteCreator
 {
@@ -185,7 +174,7 @@ namespace RouteCreator
                     // animation cannot drift it.
                     animator.applyRootMotion = false;
                 }
-                if(gameObject.name == _settings.wheelChair.name){
+                if(gameObject.name.Replace("(Clone)", "") == _settings.wheelChair.name){
                     MaterialDescriptor[] matDescriptors = gameObject.GetComponentsInChildren<MaterialDescriptor>();
                     foreach(MaterialDescriptor matDescriptor in matDescriptors){
                         
@@ -523,7 +512,7 @@ namespace RouteCreator
         {
             animator.SetFloat("Speed", avoidAnimTranstionSpeed(5f,22f));
 
-            if(gameObject.name == _settings.wheelChair.name){
+            if(gameObject.name.Replace("(Clone)", "") == _settings.wheelChair.name){
             // The wheelchair's playback rate equals its speed in km/h. For example, 1 m/s gives a
             // rate of 3.6.
             animator.speed = _characterSpeed.magnitude * 3.6f;

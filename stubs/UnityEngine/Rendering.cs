@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): renderers, materials and colliders as plain state.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Material : Object
@@ -28,6 +30,21 @@ namespace UnityEngine
 
         [field: SerializeField]
         public Material material { get; set; }
+
+        private Dictionary<string, float> _properties = new Dictionary<string, float>();
+
+        public void GetPropertyBlock(MaterialPropertyBlock block) => block.values = new Dictionary<string, float>(_properties);
+
+        public void SetPropertyBlock(MaterialPropertyBlock block) => _properties = new Dictionary<string, float>(block.values);
+    }
+
+    public class MaterialPropertyBlock
+    {
+        internal Dictionary<string, float> values = new Dictionary<string, float>();
+
+        public void SetFloat(string name, float value) => values[name] = value;
+
+        public float GetFloat(string name) => values.TryGetValue(name, out var value) ? value : 0f;
     }
 
     public class MeshRenderer : Renderer

@@ -27,6 +27,10 @@ namespace TellaDor.Tests
             var installer = new GameObject("Installers").AddComponent<TrainingManagerInstaller>();
             Container.Inject(installer);
             installer.InstallBindings();
+            var freeRoutes = ScriptableObject.CreateInstance<FreeRoutesSettingsInstaller>();
+            freeRoutes.FreeRoutesInstaller = new FreeRoutesInstaller.FreeRouteSettings { nodeDefaultSettings = new NodeDefaultSettings(), nodeSprites = new NodeSprites() };
+            Container.Inject(freeRoutes);
+            freeRoutes.InstallBindings();
         }
 
         public T Resolve<T>() => Container.Resolve<T>();

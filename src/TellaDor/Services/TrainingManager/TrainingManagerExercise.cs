@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using RouteCreator;
 
 namespace TellaDor.Services.TrainingManager
 {
@@ -16,6 +17,8 @@ namespace TellaDor.Services.TrainingManager
         public List<TrainingManager.TMPallet> Pallets = new List<TrainingManager.TMPallet>();
         public List<TrainingManager.TMScript> RuntimeScripts = new List<TrainingManager.TMScript>();
         public List<TrainingManager.TMScript> UserVehicleScripts = new List<TrainingManager.TMScript>();
+        public List<FreeRouteData> FreeRoutes = new List<FreeRouteData>();
+        public List<CircuitLineController> CircuitLines = new List<CircuitLineController>();
 
         public TrainingManager.TMAsset GetAsset(int id) => Assets.FirstOrDefault(a => a.Id == id);
         public void AddAsset(TrainingManager.TMAsset asset) => Assets.Add(asset);

@@ -1,0 +1,8 @@
+using RouteCreator;
+using Zenject;
+
+public partial class CircuitLineTMStep
+{
+    [Inject]
+    private TmCircuitLineNode.Factory _nodeFactory;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace RouteCreator
+{
+    public partial class FreeRouteCharacter
+    {
+        private Vector3 _meshExtents;
+    }
+}
