@@ -1,5 +1,6 @@
 using MojoSharp.Context;
 using MojoSharp.Machine;
+using RouteCreator;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
@@ -7,6 +8,7 @@ using TellaDor.Services.Infraction;
 using TellaDor.Services.Locutions;
 using TellaDor.Services.Orchestrator;
 using TellaDor.Services.TrainingManager;
+using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 
@@ -46,5 +48,7 @@ public class TrainingManagerInstaller : MonoInstaller
         Container.Bind<IGameObjectCreationService>().To<GameObjectCreationService>().AsSingle();
         Container.BindAllInterfacesAndSelf<TrainingManagerSceneService>().To<TrainingManagerSceneService>().AsSingle();
         Container.Bind<BaseTrainingManagerStep>().To<AssetTMStep>().AsSingle();
+        Container.Bind<BaseTrainingManagerStep>().To<CircuitLineTMStep>().AsSingle();
+        Container.BindFactory<Vector3, int, int, TmCircuitLineNode, TmCircuitLineNode.Factory>().FromGameObject();
     }
 }
