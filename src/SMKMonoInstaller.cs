@@ -1,7 +1,8 @@
+using TellaDor.Configuration;
 using Zenject;
 
 /// <summary>
-/// Installer base that knows the mode the simulator runs in.
+/// Installer base that knows the mode the simulator runs in and its configuration.
 /// </summary>
 public abstract class SMKMonoInstaller : MonoInstaller
 {
@@ -17,6 +18,9 @@ public abstract class SMKMonoInstaller : MonoInstaller
     /// The mode the simulator runs in, set by the host before the installers run.
     /// </summary>
     public static SimModes SimMode { get; set; }
+
+    [Inject]
+    protected IConfiguration Configuration { get; set; }
 
     public virtual void Start()
     {

@@ -65,4 +65,8 @@ namespace UnityEngine
         [field: SerializeField]
         public Vector3 size { get; set; } = Vector3.one;
     }
+
+    public class Shader : Object
+    {
+    }
 }
