@@ -17,7 +17,5 @@ namespace UnityEngine
         public float GetFloat(string name) => _parameters.TryGetValue(name, out var value) ? (float)value : 0f;
 
         public void SetBool(string name, bool value) => _parameters[name] = value;
-
-        public bool GetBool(string name) => _parameters.TryGetValue(name, out var value) && (bool)value;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): audio. A clip plays for its length of engine time;
-// UnityWebRequestMultimedia reads WAV files, whose header gives channels, rate and length.
+// UnityWebRequestMultimedia reads WAV files, whose header gives their length.
 using System;
 using System.IO;
 using System.Text;
@@ -15,8 +15,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int channels { get; internal set; }
-        public int frequency { get; internal set; }
     }
 
     public class AudioSource : Behaviour
@@ -61,22 +59,20 @@ namespace UnityEngine.Networking
                     if (Encoding.ASCII.GetString(reader.ReadBytes(4)) != "RIFF")
                         throw new InvalidDataException("Not a WAV file: " + path);
                     reader.ReadBytes(8);
-                    int channels = 0, rate = 0, byteRate = 0;
+                    var byteRate = 0;
                     while (reader.BaseStream.Position < reader.BaseStream.Length)
                     {
                         var chunk = Encoding.ASCII.GetString(reader.ReadBytes(4));
                         var size = reader.ReadInt32();
                         if (chunk == "fmt ")
                         {
-                            reader.ReadInt16();
-                            channels = reader.ReadInt16();
-                            rate = reader.ReadInt32();
+                            reader.ReadBytes(8);
                             byteRate = reader.ReadInt32();
                             reader.ReadBytes(size - 12);
                         }
                         else if (chunk == "data")
                         {
-                            clip = new AudioClip { name = Path.GetFileNameWithoutExtension(path), channels = channels, frequency = rate, length = (float)size / byteRate };
+                            clip = new AudioClip { name = Path.GetFileNameWithoutExtension(path), length = (float)size / byteRate };
                             break;
                         }
                         else

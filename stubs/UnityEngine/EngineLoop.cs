@@ -92,13 +92,6 @@ namespace UnityEngine
                 Coroutines.RemoveAll(c => c.finished);
         }
 
-        /// <summary>Runs frames until the given seconds of engine time have passed.</summary>
-        public static void RunFor(float seconds, float deltaTime = 0.02f)
-        {
-            for (var elapsed = 0f; elapsed < seconds - 1e-4f; elapsed += deltaTime)
-                RunFrame(deltaTime);
-        }
-
         /// <summary>Empties the scene, restarts the clock and releases the buttons.</summary>
         public static void Reset()
         {

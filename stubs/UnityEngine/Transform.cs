@@ -20,8 +20,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public Transform root => _parent == null ? this : _parent.root;
-
         public int childCount => _children.Count;
 
         public Transform GetChild(int index) => _children[index];

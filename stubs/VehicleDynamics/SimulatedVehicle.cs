@@ -1,7 +1,7 @@
 // Stand-in for the vehicle simulation: the trainee's vehicle (or a trailer) behind the project's
 // vehicle interfaces, with a model game object and interior parts whose readings the host sets.
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using Perception;
 using TellaDor.Vehicles;
 using UnityEngine;
@@ -14,7 +14,6 @@ namespace VehicleDynamics
         {
             Model3D = model;
             Perception.IsParkingSensorEnabled = parkingSensor;
-            Parts.AddRange(new object[] { FuelTank, Inclinometer, Offroad });
         }
 
         public GameObject Model3D { get; }
@@ -26,12 +25,9 @@ namespace VehicleDynamics
         public SimulatedOffroad Offroad { get; } = new SimulatedOffroad();
         public SimulatedPerception Perception { get; } = new SimulatedPerception();
 
-        /// <summary>The interior parts the vehicle has; remove one to simulate a vehicle without it.</summary>
-        public List<object> Parts { get; } = new List<object>();
-
         public T GetInteriorComponent<T>() where T : class
         {
-            return Parts.Find(part => part is T) as T;
+            return new object[] { FuelTank, Inclinometer, Offroad }.OfType<T>().FirstOrDefault();
         }
 
         public T GetComponentInVehicle<T>()

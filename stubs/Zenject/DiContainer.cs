@@ -48,8 +48,6 @@ namespace Zenject
 
         public Binding BindAllInterfacesAndSelf<T>() => Bind(new[] { typeof(T) }.Concat(typeof(T).GetInterfaces()).ToArray());
 
-        public Binding BindIFactory<TProduct>() => Bind(typeof(IFactory<TProduct>));
-        public Binding BindIFactory<P1, TProduct>() => Bind(typeof(IFactory<P1, TProduct>));
         public Binding BindIFactory<P1, P2, TProduct>() => Bind(typeof(IFactory<P1, P2, TProduct>));
 
         public Binding BindFactory<TProduct, TFactory>() => BindFactory(typeof(TFactory), typeof(TProduct));
@@ -73,9 +71,8 @@ namespace Zenject
 
         private IEnumerable<Binding> Matches(Type contract, object id, object target)
         {
-            var matches = _bindings.Where(b => b.Contracts.Contains(contract) && Equals(b.Id, id)
+            return _bindings.Where(b => b.Contracts.Contains(contract) && Equals(b.Id, id)
                 && (b.Target == null || b.Target.IsInstanceOfType(target))).ToList();
-            return matches.Any(b => b.Target != null) ? matches.Where(b => b.Target != null) : matches;
         }
 
         private IEnumerable<object> ResolveAll(Type contract, object id, object target)

@@ -12,13 +12,8 @@ namespace TellaDor.HUD
         /// </summary>
         protected HUDAtlasLoader hqm = new HUDAtlasLoader();
 
-        protected IHScreen Screen { get; private set; }
-        protected IHComponentDescriptor Descriptor { get; private set; }
-
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
-            Screen = screen;
-            Descriptor = descriptor;
         }
 
         public virtual void ShowComponent(object screenData = null)

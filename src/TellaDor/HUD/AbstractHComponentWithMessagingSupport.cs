@@ -13,9 +13,5 @@ namespace TellaDor.HUD
         protected Color iconColor;
 
         public abstract void ShowMessage(IHUDMessage message);
-
-        public virtual void HideMessage(IHUDMessage message)
-        {
-        }
     }
 }

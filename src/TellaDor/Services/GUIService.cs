@@ -28,10 +28,6 @@ namespace TellaDor.Services
         public void HideMessage(IHUDMessage message)
         {
             _shownMessages.RemoveAll(shown => shown.GetType() == message.GetType());
-            foreach (var component in Object.FindObjectsOfType<AbstractHComponentWithMessagingSupport>())
-            {
-                component.HideMessage(message);
-            }
         }
 
         public void ShowMessage(string messageId)
