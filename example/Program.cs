@@ -147,6 +147,10 @@ internal static class Program
         }
         PrintHud(weather, timer, trip, messages, gui);
 
+        // The script's last main-thread work, such as the objective change, runs in the next frame.
+        EngineLoop.RunFrame();
+        foreach (var tickable in tickables)
+            tickable.Tick();
         Container.Resolve<TrainingManagerSceneService>().Dispose();
         foreach (var change in Container.Resolve<Context>().Objectives.Changes)
             Console.WriteLine("Objective " + change.Id + " scored " + change.Score + " at " + change.Time);

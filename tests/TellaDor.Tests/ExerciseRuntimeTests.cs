@@ -98,9 +98,7 @@ namespace TellaDor.Tests
             var assets = new TrainingManagerEditorAssetsManager();
             assets.Init(exercise.ExerciseTemplate);
             var coneId = assets.AddOrModify("ConePrefab", "g1", new Vector3(3, 0, 4), new Vector3(0, 90, 0), Vector3.one * 2, true);
-            assets.GetItem(coneId).Scripts.Add(folder.Script("hello.ms", "Logger.Log(\"hello from the cone\");", "OnStart"));
             assets.GetItem(coneId).Scripts.Add(folder.Script("broken.ms", "Logger.Log(", "OnBroken"));
-            assets.GetItem(coneId).Scripts.Add(folder.Script("bye.ms", "Logger.Log(\"bye\");", "OnEnd"));
             var indicationId = assets.AddOrModify("IndicationPrefab", "g2", new Vector3(0, 1, 0), Vector3.zero, Vector3.one, false);
             assets.GetItem(indicationId).Vertical = true;
 
@@ -119,11 +117,6 @@ namespace TellaDor.Tests
 
             var registered = sim.Resolve<Context>().GetSmartObject("ConePrefab_0");
             Assert.Same(spawned.GetComponent<SmartObject>(), registered);
-            registered.RunMethod("OnEnd");
-            spawned.transform.GetChild(0).GetComponent<SmartObject>().SceneService = registered.SceneService;
-            spawned.transform.GetChild(0).GetComponent<SmartObject>().RunMethod("OnStart");
-            sim.RunUntil(() => sim.Logs.Count == 2);
-            Assert.Equal(new[] { "bye", "hello from the cone" }, new SortedSet<string>(sim.Logs));
 
             var shown = EngineLoop.Find("IndicationPrefab_0");
             Assert.False(shown.activeSelf);

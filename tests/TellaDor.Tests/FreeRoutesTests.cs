@@ -191,6 +191,21 @@ namespace TellaDor.Tests
         }
 
         [Fact]
+        public void CarsTouchingTheUserVehicle()
+        {
+            // The car's pivot is its rear axle, a metre behind its chassis's centre.
+            var parked = new NodeDefaultSettings();
+            using var sim = Start(Modes.SIMULATION, Route("front", "Automobile", parked, null, new Vector3(0, 0, 12.2f), new Vector3(0, 0, 30)),
+                Route("rearAxle", "Automobile", parked, null, new Vector3(0, 0, 14.8f), new Vector3(0, 0, 30)));
+            sim.Resolve<VehicleService>().SetMainVehicle(new SimulatedVehicle(Part("User", null, new Vector3(0, 0, 14))));
+            // The route manager spawns the cars, and a frame checks them against the user vehicle.
+            sim.Resolve<FreeRouteRuntimeManager>();
+            sim.Frame();
+            sim.RunScript("Logger.Log(FreeRoute.GetEntityHasCollided(\"front\")); Logger.Log(FreeRoute.GetEntityHasCollided(\"rearAxle\"));");
+            Assert.Equal(new[] { "True", "False" }, sim.Logs);
+        }
+
+        [Fact]
         public void CircuitLines()
         {
             using var sim = new Simulation();

@@ -29,6 +29,7 @@ namespace TellaDor.Tests
             SMKMonoInstaller.SimMode = mode;
             var container = new DiContainer();
             container.BindInstance<IConfiguration>(new ConfigurationFromFile { Product = product, Country = "ES" });
+            container.Bind<IVehicleService>().To<VehicleService>().AsSingle();
             return container;
         }
 
@@ -167,7 +168,11 @@ namespace TellaDor.Tests
             sim.Frame();
             Assert.False(navigation.enabled || parts.arrowSpriteRectTransform.gameObject.activeSelf || parts.distanceText.gameObject.activeSelf);
 
+            // The cameras ride with the vehicle: a goal straight ahead of it points the arrow up.
+            vehicle.Model3D.transform.position = new Vector3(10, 0, -30);
             sim.RunScript("Navigation.Start(\"Goal\");");
+            sim.Frame();
+            Assert.Equal(0f, (parts.arrowSpriteRectTransform.eulerAngles.z + 180f) % 360f - 180f, 1);
             Assert.True(navigation.enabled);
             sim.RunScript("Navigation.Stop();");
             Assert.False(navigation.enabled || parts.arrowSpriteRectTransform.gameObject.activeSelf);

@@ -27,7 +27,7 @@ namespace TellaDor.Tests
 
             var machine = sim.Container.Instantiate<VirtualMachine>();
             machine.Run(new Compiler().Compile(FileIO.ReadScript(folder.Path, "main.ms")));
-            sim.RunUntil(() => !machine.IsRunning);
+            sim.RunUntil(() => sim.Logs.Count == 2);
             Assert.Equal(new[] { "start", "1" }, sim.Logs);
 
             sim.RunScript("Weather.Change(); Logger.Log(\"never\");");
@@ -118,12 +118,12 @@ namespace TellaDor.Tests
         public void Input()
         {
             using var sim = new Simulation();
-            var machine = sim.Run("Input.WaitAction(\"Continue\"); Logger.Log(\"continued\");");
+            sim.Run("Input.WaitAction(\"Continue\"); Logger.Log(\"continued\");");
             for (var i = 0; i < 20; i++)
                 sim.Frame();
-            Assert.True(machine.IsRunning);
+            Assert.Empty(sim.Logs);
             UnityEngine.Input.PressButton("Continue");
-            sim.RunUntil(() => !machine.IsRunning);
+            sim.RunUntil(() => sim.Logs.Count == 1);
             Assert.Equal(new[] { "continued" }, sim.Logs);
         }
 
@@ -140,11 +140,11 @@ namespace TellaDor.Tests
             var spoken = 0;
             service.OnSpeaked += () => spoken++;
 
-            var machine = sim.Run("Locution.Play(\"welcome\", true); Logger.Log(\"after\");");
+            sim.Run("Locution.Play(\"welcome\", true); Logger.Log(\"after\");");
             sim.RunUntil(() => gui.IndicationText != null);
             Assert.Equal("Bienvenido al ejercicio", gui.IndicationText);
             var started = Time.time;
-            sim.RunUntil(() => !machine.IsRunning);
+            sim.RunUntil(() => sim.Logs.Count == 1);
             Assert.True(Time.time - started >= 0.5f);
             Assert.Null(gui.IndicationText);
             Assert.Equal(new[] { "after" }, sim.Logs);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using MojoSharp.Compilator;
 using MojoSharp.Machine;
@@ -41,11 +42,9 @@ namespace TellaDor.Tests
                 initializable.Initialize();
         }
 
-        public VirtualMachine Run(string script)
+        public void Run(string script)
         {
-            var machine = Container.Instantiate<VirtualMachine>();
-            machine.Run(new Compiler().Compile(script));
-            return machine;
+            Container.Instantiate<VirtualMachine>().Run(new Compiler().Compile(script));
         }
 
         public void Frame()
@@ -69,10 +68,21 @@ namespace TellaDor.Tests
             Frame();
         }
 
+        /// <summary>
+        /// Runs a script until its last line has run or the machine has logged the error that ends it.
+        /// </summary>
         public void RunScript(string script)
         {
-            var machine = Run(script);
-            RunUntil(() => !machine.IsRunning);
+            const string end = "script end";
+            int errors;
+            lock (Logs)
+                errors = Errors.Count;
+            Run(script + "\nLogger.Log(\"" + end + "\");");
+            RunUntil(() =>
+            {
+                lock (Logs)
+                    return Logs.Remove(end) || Errors.Skip(errors).Any(e => e.StartsWith("MojoSharp:"));
+            });
         }
 
         /// <summary>Writes a silent WAV file of the given length.</summary>

@@ -31,15 +31,6 @@ namespace MojoSharp.Machine
             }
         }
 
-        public bool IsRunning
-        {
-            get
-            {
-                lock (_threads)
-                    return _threads.Any(t => t.IsAlive);
-            }
-        }
-
         public void Run(ByteCode code)
         {
             var thread = new Thread(() => Execute(code)) { IsBackground = true, Name = "MojoSharp" };

@@ -1,4 +1,3 @@
-using MojoSharp.Compilator;
 using MojoSharp.SmartObjects;
 
 namespace TellaDor.Services
@@ -10,7 +9,6 @@ namespace TellaDor.Services
     {
         string GetExerciseFolder();
         void AddSmartObject(SmartObject smartObject);
-        void RunScript(ByteCode code);
         void Reboot();
     }
 }

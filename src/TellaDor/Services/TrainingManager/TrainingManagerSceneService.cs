@@ -76,7 +76,6 @@ namespace TellaDor.Services.TrainingManager
 
         public void AddSmartObject(SmartObject smartObject)
         {
-            smartObject.SceneService = this;
             _context.AddSmartObject(smartObject);
         }
 
