@@ -94,7 +94,8 @@ namespace RouteCreator
             }
             if (ObjectUtil.IsNotNull(userVehicle) && Character.gameObject.activeSelf)
             {
-                // The position is the rear axle, PivotZTranslation along forward from the chassis's centre that the extents surround.
+                // The position is the rear axle, PivotZTranslation along forward from the chassis's
+                // centre, which the extents surround.
                 var gap = userVehicle.position - (Character.transform.position - Character.transform.forward * Character.PivotZTranslation);
                 var reach = Character.meshExtents + (userVehicle.GetComponentInChildren<Renderer>()?.bounds.extents ?? Vector3.zero);
                 HasCollided |= Mathf.Abs(gap.x) <= reach.x && Mathf.Abs(gap.y) <= reach.y && Mathf.Abs(gap.z) <= reach.z;

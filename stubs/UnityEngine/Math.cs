@@ -225,10 +225,7 @@ namespace UnityEngine
 
         public void Set(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
+            this = new Rect(x, y, width, height);
         }
     }
 
