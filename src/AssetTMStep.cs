@@ -52,7 +52,7 @@ public class AssetTMStep : BaseTrainingManagerStep
         spawned.GetComponentInChildren<TMSpecialComponents>().AddComponents();
 
         var smartGo = spawned.GetComponentsInChildren<SmartObject>();
-        if (smartGo != null)
+        if (smartGo.Length > 0)
         {
             foreach (var script in asset.Scripts)
             {

@@ -32,6 +32,7 @@ public class BasicDataBusConfigurator : MonoBehaviour
 
 				var rect = background.rect;
 				rect.Set(background.rect.x, background.rect.y + offSetVR, background.rect.width, background.rect.height);
+				background.rect = rect;
 			}
 			else
 			{

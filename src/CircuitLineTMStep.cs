@@ -31,9 +31,9 @@ public partial class CircuitLineTMStep : BaseTrainingManagerStep
         foreach (var line in exerciseConfiguration.ExerciseTemplate.TrainingManagerExercise.CircuitLines)
         {   
             line.editionStatus = true;
+            line._isRouteSetFromSerialized = true;
             _container.Inject(line);
             line.lineData.nodeSettingsSerializable.ForEach(nodeSettings => initializeCircuitLineNode(nodeSettings, line));
-            line._isRouteSetFromSerialized = true;
             line.editionStatus = false;
             line._isRouteSetFromSerialized = false;
         }

@@ -64,9 +64,8 @@ public class TrainingManagerAudioManager : MonoBehaviour
         {
             yield return www.Send();
 
-            // Only network errors are logged; any other failure still stores whatever clip the
-            // handler returns.
-            if (www.isNetworkError)
+            // A network or HTTP error is logged and no clip is stored.
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
             }

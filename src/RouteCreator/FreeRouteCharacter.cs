@@ -127,7 +127,7 @@ namespace RouteCreator
                 string entityName = transform.gameObject.name;
                 // Unity appends "(Clone)" to instantiated objects, so it is stripped here to match
                 // the prefab name stored in the character options.
-                string correctedRuntimeEntityName = entityName.Substring(entityName.Length - 7, 7) == "(Clone)" ? entityName.Substring(0, entityName.Length - 7) : entityName;
+                string correctedRuntimeEntityName = entityName.EndsWith("(Clone)") ? entityName.Substring(0, entityName.Length - 7) : entityName;
                 // The type is looked up by matching the prefab name against each option's first
                 // item. The first match wins.
                 type = _charOptions.FirstOrDefault(character => character.Value.Item1 == correctedRuntimeEntityName).Value.Item2;
@@ -166,7 +166,8 @@ namespace RouteCreator
                     {
                         Debug.LogError("Pedestrian with no animator");
                     }
-                } else {
+                }
+                if (ObjectUtil.IsNotNull(animator)) {
                     if (!animator.enabled) {
                         animator.enabled = true;
                     }
@@ -354,7 +355,7 @@ namespace RouteCreator
         VehicleFactory.TrafficVehicleInfo.Id vehicleCharacterId(){
 
             string entityName = transform.gameObject.name;
-            string correctedRuntimeEntityName = entityName.Substring(entityName.Length - 7, 7) == "(Clone)" ? entityName.Substring(0, entityName.Length - 7) : entityName;
+            string correctedRuntimeEntityName = entityName.EndsWith("(Clone)") ? entityName.Substring(0, entityName.Length - 7) : entityName;
             
             string vehicleID = _charOptions.FirstOrDefault(opt => opt.Value.Item1 == correctedRuntimeEntityName).Key;
 

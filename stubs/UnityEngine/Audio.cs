@@ -48,6 +48,8 @@ namespace UnityEngine.Networking
         internal AudioClip clip;
 
         public bool isNetworkError { get; private set; }
+        // A file read has no HTTP status, so this stays false.
+        public bool isHttpError { get; private set; }
         public string error { get; private set; }
 
         public AsyncOperation Send()

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop. The host calls RunFrame to advance
 // time, start and update the enabled behaviours of active objects and step their coroutines;
-// Unity's messages (Start, Update, OnDisable, OnDestroy) are called by name, private ones too.
+// Unity's messages (Start, Update, OnEnable, OnDisable, OnDestroy) are called by name, private
+// ones too.
 using System;
 using System.Collections;
 using System.Collections.Generic;

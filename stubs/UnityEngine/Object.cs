@@ -20,6 +20,20 @@ namespace UnityEngine
 
         internal bool destroyed;
 
+        /// <summary>
+        /// As in Unity, a destroyed object compares equal to null.
+        /// </summary>
+        public static bool operator ==(Object a, Object b)
+        {
+            return ReferenceEquals(a, b) || (a is null ? b.destroyed : b is null && a.destroyed);
+        }
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public override bool Equals(object other) => base.Equals(other);
+
+        public override int GetHashCode() => base.GetHashCode();
+
         public static void Destroy(Object obj)
         {
             DestroyImmediate(obj);
@@ -175,6 +189,9 @@ namespace UnityEngine
             if (wasActive && !value)
                 foreach (var behaviour in GetComponentsInChildren<Behaviour>().Where(b => b.enabled))
                     EngineLoop.SendMessage(behaviour, "OnDisable");
+            else if (!wasActive && activeInHierarchy)
+                foreach (var behaviour in GetComponentsInChildren<Behaviour>().Where(b => b.enabled && b.gameObject.activeInHierarchy))
+                    EngineLoop.SendMessage(behaviour, "OnEnable");
         }
 
         public bool CompareTag(string value)
@@ -267,7 +284,10 @@ namespace UnityEngine
             {
                 if (_enabled && !value && gameObject.activeInHierarchy)
                     EngineLoop.SendMessage(this, "OnDisable");
+                var enabling = !_enabled && value;
                 _enabled = value;
+                if (enabling && gameObject.activeInHierarchy)
+                    EngineLoop.SendMessage(this, "OnEnable");
             }
         }
 

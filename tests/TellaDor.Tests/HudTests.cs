@@ -180,6 +180,11 @@ namespace TellaDor.Tests
             Assert.Equal(1f, newest.GetComponent<CanvasGroup>().alpha);
             Frames(60);
             Assert.Equal(0, layout.childCount);
+
+            panel.SetActive(false);
+            panel.SetActive(true);
+            infractions.CommitInfraction(new InfractionEventData(InfractionId.Stalled, Category.Security));
+            Assert.Equal(1, layout.childCount);
         }
 
         [Fact]
@@ -213,6 +218,11 @@ namespace TellaDor.Tests
             vehicle.Perception.ActivateParkingSensor(false);
             Frames(1);
             Assert.Equal(-1f, header["sliding_parkingSensor"].speed);
+            panel.SetActive(false);
+            panel.SetActive(true);
+            vehicle.Perception.ActivateParkingSensor(true);
+            Frames(1);
+            Assert.Equal(1f, header["sliding_parkingSensor"].speed);
 
             var other = new SimulatedVehicle(new GameObject("Van"), parkingSensor: false);
             _sim.Resolve<VehicleService>().SetMainVehicle(other);
@@ -225,12 +235,18 @@ namespace TellaDor.Tests
         [Fact]
         public void Slope()
         {
+            HDES_IG_SlopePanel SlopePanel()
+            {
+                var panel = Panel(typeof(HCOM_IG_SlopePanel), typeof(HDES_IG_SlopePanel));
+                var descriptor = panel.GetComponent<HDES_IG_SlopePanel>();
+                descriptor.INFSlope = Child<Text>(panel).gameObject;
+                descriptor.SlopeSign = Child<Image>(panel).gameObject;
+                Show(panel);
+                return descriptor;
+            }
+            var beforeVehicle = SlopePanel();
             var vehicle = Vehicle();
-            var panel = Panel(typeof(HCOM_IG_SlopePanel), typeof(HDES_IG_SlopePanel));
-            var slope = panel.GetComponent<HDES_IG_SlopePanel>();
-            slope.INFSlope = Child<Text>(panel).gameObject;
-            slope.SlopeSign = Child<Image>(panel).gameObject;
-            Show(panel);
+            var slope = SlopePanel();
 
             vehicle.Inclinometer.Slope = 6;
             Frames(2);
@@ -240,7 +256,7 @@ namespace TellaDor.Tests
             Frames(1);
             vehicle.Inclinometer.Slope = 7;
             Frames(1);
-            Assert.True(slope.INFSlope.activeSelf);
+            Assert.True(slope.INFSlope.activeSelf && beforeVehicle.INFSlope.activeSelf);
             Assert.Equal("5%", slope.INFSlope.GetComponent<Text>().text);
             Assert.Equal(30f, slope.INFSlope.transform.localEulerAngles.z, 3);
 
@@ -293,6 +309,10 @@ namespace TellaDor.Tests
             environment.SetModifier(EnvironmentParams.TDaytime.DUSK);
             Assert.Equal("IG_SnowIcon", icons.weatherIcon.sprite.name);
             Assert.Equal("IG_Hour_3", icons.timeIcon.sprite.name);
+            panel.SetActive(false);
+            panel.SetActive(true);
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.Equal("IG_RainIcon", icons.weatherIcon.sprite.name);
         }
 
         [Fact]
@@ -333,6 +353,10 @@ namespace TellaDor.Tests
             vehicle.FuelTank.Consumption = 9f;
             Frames(60);
             Assert.Equal("09.0", display.CurrentFuelConsumptionText.text);
+            Write(DataBusKey.SufficientMeanSpeed, false);
+            vehicle.FuelTank.Consumption = 11f;
+            Frames(60);
+            Assert.Equal("11.0", display.CurrentFuelConsumptionText.text);
         }
 
         [Fact]
@@ -344,6 +368,7 @@ namespace TellaDor.Tests
                 var reader = new GameObject("Reader", typeof(Canvas), typeof(BasicDataBusConfigurator), typeof(BasicDatabusReader)).GetComponent<BasicDatabusReader>();
                 var configurator = reader.GetComponent<BasicDataBusConfigurator>();
                 configurator.planeDistance = 2f;
+                configurator.offSetVR = 30f;
                 configurator.background = Child<RectTransform>(reader.gameObject);
                 reader.velocity = Child<Text>(reader.gameObject);
                 reader.massLoaded = Child<Text>(reader.gameObject);
@@ -363,6 +388,7 @@ namespace TellaDor.Tests
                 var canvas = reader.GetComponent<Canvas>();
                 Assert.Equal(RenderMode.ScreenSpaceCamera, canvas.renderMode);
                 Assert.Equal(2f, canvas.planeDistance);
+                Assert.Equal(30f, configurator.background.rect.y);
 
                 configurator.planeDistance = 5f;
                 Write(DataBusKey.Gear, 7);

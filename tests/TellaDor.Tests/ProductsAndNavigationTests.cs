@@ -161,7 +161,7 @@ namespace TellaDor.Tests
             sim.RunScript("Navigation.Start(\"Goal\");");
             sim.Frame();
             Assert.True(navigation.enabled && parts.arrowSpriteRectTransform.gameObject.activeSelf);
-            Assert.Equal("22.36068 m", parts.distanceText.text);
+            Assert.Equal("22 m", parts.distanceText.text);
             Assert.InRange(parts.arrowSpriteRectTransform.eulerAngles.z, 180f, 350f);
 
             vehicle.Model3D.transform.position = new Vector3(9, 0, 19);
@@ -176,6 +176,13 @@ namespace TellaDor.Tests
             Assert.True(navigation.enabled);
             sim.RunScript("Navigation.Stop();");
             Assert.False(navigation.enabled || parts.arrowSpriteRectTransform.gameObject.activeSelf);
+
+            // A goal without a smart trigger is reported, and the arrow still leads to it.
+            sim.Resolve<TrainingManagerSceneService>().AddSmartObject(new GameObject("Depot", typeof(SmartObject)).GetComponent<SmartObject>());
+            sim.RunScript("Navigation.Start(\"Depot\");");
+            sim.Frame();
+            Assert.True(navigation.enabled);
+            Assert.Contains(sim.Errors, e => e.Contains("SmartTrigger component not found"));
         }
     }
 }

@@ -72,7 +72,7 @@ namespace TellaDor.Tests
         public void HelpScreens()
         {
             using var sim = new Simulation();
-            sim.RunScript("HelpScreens.PlayVideo(\"intro.mp4\", 10, 20, 300, 200); HelpScreens.PlayGif(\"turn\", 0, 0, 50, 50, 12, 3);" +
+            sim.RunScript("HelpScreens.PlayVideo(\"intro.mp4\", 10, 20, 300, 200); HelpScreens.PlayGif(0, 0, 50, 50, \"turn\", 12, 3);" +
                           "HelpScreens.AddResult(\"Time\", \"02:10\"); HelpScreens.AddResult(\"Score\", \"8\"); HelpScreens.ShowResults(1, 2, 3, 4);" +
                           "HelpScreens.ShowHUDPedalPanel(); HelpScreens.HUDPedalPanelSetObjective(\"Speedometer\", 20, 40);" +
                           "HelpScreens.HUDPedalPanelSetObjective(\"Horn\", 1, 2);");

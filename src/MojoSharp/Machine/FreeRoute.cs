@@ -333,11 +333,10 @@ namespace MojoSharp.Machine
             Stack.Push(res);
         }
 
-        [ClassMethod("bool", "string routeName", "Get the forward distance to the user vehicle")]
+        [ClassMethod("float", "string routeName", "Get the forward distance to the user vehicle")]
         public void GetOvertakeDistance()
         {
             string routeName = Stack.PopString();
-            // A float is pushed here, whatever return type the attribute declares.
             float res = _frRuntimeManager.getOvertakeDistance(routeName);
             Stack.Push(res);
         }

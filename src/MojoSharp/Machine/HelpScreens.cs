@@ -73,14 +73,14 @@ namespace MojoSharp.Machine
         public void PlayGif()
         {
             // Pop order mirrors the declared list in reverse: seconds first, then frames per
-            // second, then the window rectangle, and the name last.
+            // second, then the name, and the window rectangle last.
             var seconds = Stack.PopNumber();
             var framesPerSecond = Stack.PopNumber();
+            var name = Stack.PopString();
             var height = Stack.PopNumber();
             var width = Stack.PopNumber();
             var yPos = Stack.PopNumber();
             var xPos = Stack.PopNumber();
-            var name = Stack.PopString();
 
             MainThread.Execute(() =>
             {

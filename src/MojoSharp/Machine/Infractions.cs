@@ -1,7 +1,7 @@
 using MojoSharp.Context;
 using TellaDor.Services.Infraction;
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using Zenject;
 
 namespace MojoSharp.Machine
@@ -14,7 +14,7 @@ namespace MojoSharp.Machine
     {
         // FIELDS & PROPERTIES -------------------------------------------------
 
-        static Dictionary<InfractionId, bool> checkingInfraction = new Dictionary<InfractionId, bool>();
+        static ConcurrentDictionary<InfractionId, bool> checkingInfraction = new ConcurrentDictionary<InfractionId, bool>();
         IInfractionService infractionService;
 
         // CONSTRUCTION --------------------------------------------------------
@@ -112,7 +112,7 @@ namespace MojoSharp.Machine
             if (Enum.TryParse(infractionIdString, out InfractionId id))
             {
                 // Removing the key both stops watching and discards any committed flag.
-                checkingInfraction.Remove(id);
+                checkingInfraction.TryRemove(id, out _);
             }
             else
             {

@@ -79,6 +79,8 @@ namespace TellaDor.HUD
 			databus.SubscribeOnChangeValue(DataBusKey.BeamLights, OnValueLights);
 			databus.SubscribeOnChangeValue(DataBusKey.FullBeamLights, OnValueLights);
 			databus.SubscribeOnChangeValue(DataBusKey.PositionLights, OnValueLights);
+			databus.SubscribeOnChangeValue(DataBusKey.FrontFogLights, OnValueLights);
+			databus.SubscribeOnChangeValue(DataBusKey.RearFogLights, OnValueLights);
 			databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
 			databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, OnEngineRunning);
 		}
@@ -88,6 +90,8 @@ namespace TellaDor.HUD
 			databus.UnsubscribeOnChangeValue(DataBusKey.BeamLights, OnValueLights);
 			databus.UnsubscribeOnChangeValue(DataBusKey.FullBeamLights, OnValueLights);
 			databus.UnsubscribeOnChangeValue(DataBusKey.PositionLights, OnValueLights);
+			databus.UnsubscribeOnChangeValue(DataBusKey.FrontFogLights, OnValueLights);
+			databus.UnsubscribeOnChangeValue(DataBusKey.RearFogLights, OnValueLights);
 			databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
 			databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, OnEngineRunning);
 		}

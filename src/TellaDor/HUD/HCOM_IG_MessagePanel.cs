@@ -83,8 +83,8 @@ namespace TellaDor.HUD
         private IEnumerator ShowInfractionPanel(object infraction)
         {
             bool initialTime = true;
-            // The null check uses the C# reference, not Unity's destroyed-object check.
-            while (infraction != null && ((GameObject)infraction).GetComponent<CanvasGroup>().alpha > 0)
+            // The null check on the GameObject is Unity's, so a destroyed message also ends the fade.
+            while ((GameObject)infraction != null && ((GameObject)infraction).GetComponent<CanvasGroup>().alpha > 0)
             {
                 if (initialTime)
                 {
@@ -94,11 +94,18 @@ namespace TellaDor.HUD
                 ((GameObject)infraction).GetComponent<CanvasGroup>().alpha -= 1.0f * Time.deltaTime;
                 yield return null;
             }
-            if (infraction != null)
+            if ((GameObject)infraction != null)
             {
                 infractionList.Remove((GameObject)infraction);
                 UnityEngine.Object.DestroyImmediate((GameObject)infraction);
             }
+        }
+
+        private void OnEnable()
+        {
+            // The first subscription is made by InitializeComponent; this restores it after OnDisable.
+            if (ObjectUtil.IsNotNull(messagePanelDescriptor))
+                SubscribeToBus();
         }
 
         private void OnDisable()

@@ -58,14 +58,17 @@ namespace TellaDor.HUD {
 
             _targetSmartTrigger = target.GetComponent<SmartTrigger>();
 
-            // A missing SmartTrigger is only logged. The subscription below still dereferences it.
+            // A missing SmartTrigger is only logged; the arrow then stays until navigation stops.
             if(ObjectUtil.IsNull(_targetSmartTrigger))
             {
                 Debug.LogError("SmartTrigger component not found. Target is not a smart trigger or the component is missing.");
             }
-            // Reaching the goal trigger calls stop(SmartTrigger), which only hides the arrow if
-            // that trigger is the current goal.
-            _targetSmartTrigger.NavigationSystemGoalTriggerEnter += stop;
+            else
+            {
+                // Reaching the goal trigger calls stop(SmartTrigger), which only hides the arrow if
+                // that trigger is the current goal.
+                _targetSmartTrigger.NavigationSystemGoalTriggerEnter += stop;
+            }
         }
 
         public void stop(SmartTrigger st)
@@ -145,9 +148,8 @@ namespace TellaDor.HUD {
         void distanceTextUpdate()
         {
             float dist = Vector3.Distance(_vehicleService.MainVehicle.Model3D.transform.position, _target.position);
-            // Splitting on ',' truncates only where the culture uses a decimal comma. With a
-            // decimal point the fraction is kept.
-            _descriptor.distanceText.text = dist.ToString().Split(',')[0] + " m";
+            // The distance is shown in whole metres, the fraction dropped.
+            _descriptor.distanceText.text = ((int)dist).ToString() + " m";
             return;
         }
 

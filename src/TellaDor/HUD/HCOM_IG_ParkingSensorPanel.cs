@@ -119,10 +119,10 @@ namespace TellaDor.HUD {
             {
                 Animation parkingSensorHeader = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
                 Animation parkingSensorBody = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
-                // The clip is set to its end before playing. Forward speed leaves it resting
-                // there, while reverse speed in HideComponent plays it back to the start.
-                parkingSensorHeader["sliding_parkingSensor"].time = parkingSensorHeader["sliding_parkingSensor"].length;
-                parkingSensorBody["slidingBody_parkingSensor"].time = parkingSensorBody["slidingBody_parkingSensor"].length;
+                // The clip plays forward from its start to slide the panel in, while reverse speed
+                // in HideComponent plays it from its end back to the start.
+                parkingSensorHeader["sliding_parkingSensor"].time = 0f;
+                parkingSensorBody["slidingBody_parkingSensor"].time = 0f;
                 parkingSensorHeader["sliding_parkingSensor"].speed = 1.0f;
                 parkingSensorBody["slidingBody_parkingSensor"].speed = 1.0f;
                 parkingSensorHeader.Play();
@@ -147,6 +147,14 @@ namespace TellaDor.HUD {
             parkingSensorHeader.Play();
             parkingSensorBody.Play();
             isDeactived = true;
+        }
+
+        private void OnEnable()
+        {
+            if (vehiclePerception != null)
+            {
+                vehiclePerception.OnParkingSensorActivated += OnParkingSensorActivate;
+            }
         }
 
         private void OnDisable()

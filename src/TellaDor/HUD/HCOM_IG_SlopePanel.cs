@@ -93,11 +93,16 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceReady;
             inclinometer = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IInclinometer>();
-            // The panel is destroyed when no inclinometer exists, but isInitialized is still set
-            // just below.
+            offroadController = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IOffroad>();
             if (ObjectUtil.IsNull(inclinometer))
             {
                 RemoveSlopePanel();
+                return;
+            }
+            if (ObjectUtil.IsNotNull(offroadController))
+            {
+                offroadController.OnOffroad += OnOffroad;
+                offroadController.OnOnroad += OnOnroad;
             }
             isInitialized = true;
         }

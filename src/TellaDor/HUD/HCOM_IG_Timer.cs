@@ -35,7 +35,7 @@ namespace TellaDor.HUD {
             {
                 if (SmkTimeManager.IsInfinite)
                 {
-                    UpdateShowTime();
+                    StartCoroutine(UpdateShowTime());
                     return;
                 }
                 else

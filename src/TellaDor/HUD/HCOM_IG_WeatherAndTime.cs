@@ -92,6 +92,12 @@ namespace TellaDor.HUD {
 
         }
 
+        void OnEnable()
+        {
+            if (ObjectUtil.IsNotNull(weatherAndTimeDescriptor))
+                environmentService.OnEnvConfiguration += OnEnvConfiguration;
+        }
+
         void OnDisable()
         {
         environmentService.OnEnvConfiguration -= OnEnvConfiguration;

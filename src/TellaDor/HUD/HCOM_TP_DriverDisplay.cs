@@ -313,12 +313,17 @@ namespace TellaDor.HUD
 
         private void ShutOffDisplay(Text display)
         {
-	        // StopAllCoroutines stops every coroutine owned by this component, including the other
-	        // fuel poller and any logo animation.
-	        if (_coroutine.IsNotNull() || _avgCoroutine.IsNotNull())
+	        // Only the poller that writes this display is stopped; the other poller and any logo
+	        // animation go on.
+	        if (display == _desDriverDisplay.CurrentFuelConsumptionText && _coroutine.IsNotNull())
 	        {
-		        coroutineService.StopAllCoroutines(this);
+		        coroutineService.StopCoroutine(_coroutine);
 		        _coroutine = null;
+	        }
+	        else if (display == _desDriverDisplay.AverageFuelConsumptionText && _avgCoroutine.IsNotNull())
+	        {
+		        coroutineService.StopCoroutine(_avgCoroutine);
+		        _avgCoroutine = null;
 	        }
 	        display.text = string.Empty;
         }

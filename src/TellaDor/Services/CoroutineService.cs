@@ -22,6 +22,11 @@ namespace TellaDor.Services
             return coroutine;
         }
 
+        public void StopCoroutine(IEnumerator<float> coroutine)
+        {
+            _coroutines.RemoveAll(c => c.Value == coroutine);
+        }
+
         public void StopAllCoroutines(object owner)
         {
             _coroutines.RemoveAll(c => c.Key == owner);

@@ -9,6 +9,7 @@ namespace TellaDor.Services
     public interface ICoroutineService
     {
         IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine);
+        void StopCoroutine(IEnumerator<float> coroutine);
         void StopAllCoroutines(object owner);
     }
 }
