@@ -83,7 +83,8 @@ namespace TellaDor.HUD
         private IEnumerator ShowInfractionPanel(object infraction)
         {
             bool initialTime = true;
-            // The null check on the GameObject is Unity's, so a destroyed message also ends the fade.
+            // The null check on the GameObject is Unity's, so a destroyed message also ends the
+            // fade.
             while ((GameObject)infraction != null && ((GameObject)infraction).GetComponent<CanvasGroup>().alpha > 0)
             {
                 if (initialTime)
@@ -103,7 +104,8 @@ namespace TellaDor.HUD
 
         private void OnEnable()
         {
-            // The first subscription is made by InitializeComponent; this restores it after OnDisable.
+            // The first subscription is made by InitializeComponent; this restores it after
+            // OnDisable.
             if (ObjectUtil.IsNotNull(messagePanelDescriptor))
                 SubscribeToBus();
         }
