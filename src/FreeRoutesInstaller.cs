@@ -24,20 +24,20 @@ public class FreeRoutesInstaller : SMKMonoInstaller
             // survive; every key must stay unique or Add throws.
             _settings.characterOptions = new Dictionary<string, Tuple<string, RouteCreator.AssetType>>();
 
-            foreach (TrafficVehiclePieceCollection tw in _settings.vehicleEntities.trafficVehicles)
+            foreach (TrafficVehiclePieceCollection trafficVehicle in _settings.vehicleEntities.trafficVehicles)
             {
                 // Pedestrians, exclusive bicycles and the two-plated vehicle ids are left out of
                 // the vehicle options, so only the remaining traffic vehicles become selectable
                 // route characters.
-                bool isPedestrian = (tw.Id == VehicleFactory.TrafficVehicleInfo.Id.Pedestrian);
-                bool isBike = (tw.Id == VehicleFactory.TrafficVehicleInfo.Id.BicycleExclusive);
-                bool isTwoPlated = (tw.Id == VehicleFactory.TrafficVehicleInfo.Id.AutomobileDumper || tw.Id == VehicleFactory.TrafficVehicleInfo.Id.Mixta3Cx);
+                bool isPedestrian = (trafficVehicle.Id == VehicleFactory.TrafficVehicleInfo.Id.Pedestrian);
+                bool isBike = (trafficVehicle.Id == VehicleFactory.TrafficVehicleInfo.Id.BicycleExclusive);
+                bool isTwoPlated = (trafficVehicle.Id == VehicleFactory.TrafficVehicleInfo.Id.AutomobileDumper || trafficVehicle.Id == VehicleFactory.TrafficVehicleInfo.Id.Mixta3Cx);
                 // An entry with a missing id or bundle asset name is logged and skipped instead of
                 // being added with an empty model name.
-                if (ObjectUtil.IsNotNull(tw.Id) && ObjectUtil.IsNotNull(tw.Model3DPrefab.assetNameInBundle))
+                if (ObjectUtil.IsNotNull(trafficVehicle.Id) && ObjectUtil.IsNotNull(trafficVehicle.Model3DPrefab.assetNameInBundle))
                 {
                     if (!isPedestrian && !isBike && !isTwoPlated)
-                        _settings.characterOptions.Add(tw.Id.ToString(), new Tuple<string, RouteCreator.AssetType>(tw.Model3DPrefab.assetNameInBundle, RouteCreator.AssetType.vehicle));
+                        _settings.characterOptions.Add(trafficVehicle.Id.ToString(), new Tuple<string, RouteCreator.AssetType>(trafficVehicle.Model3DPrefab.assetNameInBundle, RouteCreator.AssetType.vehicle));
                 }
                 else
                 {

@@ -10,58 +10,58 @@ using TellaDor;
 [Serializable]
 public class NodeDefaultSettings
 {
-    private const string lightsTltip = "Vehicle lights enabled";
-    private const string backwardsTltip = "Vehicle orientation backwards";
+    private const string lightsTooltip = "Vehicle lights enabled";
+    private const string backwardsTooltip = "Vehicle orientation backwards";
     /// <summary>
     /// Verbatim strings keep their line breaks and leading spaces, so the tooltip shows them as
     /// written.
     /// </summary>
-    private const string fvsTooltip = @"If vehicle speed is forced, 
+    private const string forceVehicleSpeedTooltip = @"If vehicle speed is forced, 
         the forced speed value rules over all 
         the speeds or accelerations set in the node paramenters";
-    private const string fsTltip = "Force speed value in km/h";
-    private const string maxSpeedTltip = @"Max speed until the next node. 
+    private const string forcedSpeedTooltip = "Force speed value in km/h";
+    private const string maxSpeedTooltip = @"Max speed until the next node. 
         If an acceleration speed, 
         the max speed achived will be this one";
-    private const string accTltip = "Acceleration value in m/s2";
-    private const string brakeIntTltip = @"Brake intensisty from 0 to 10. 
+    private const string accelerationTooltip = "Acceleration value in m/s2";
+    private const string brakeIntensityTooltip = @"Brake intensisty from 0 to 10. 
         0 = no brake, 10 = maximum brake intensity. 
         This will determine the brake distance";
     /// <summary>
     /// A passive node only shapes the path and reuses the previous node's settings, so its own
     /// speed and light values take no effect.
     /// </summary>
-    private const string isPassTltip = @"Passive nodes are only for route's trayectory.
+    private const string passiveNodeTooltip = @"Passive nodes are only for route's trayectory.
         This take the configuration of the previus node, so that the route settings 
         are not changed for the passive node";
 
-    [Tooltip(lightsTltip)]
+    [Tooltip(lightsTooltip)]
     public bool lights;
 
-    [Tooltip(backwardsTltip)]
+    [Tooltip(backwardsTooltip)]
     public bool backwards;
 
-    [Tooltip(fvsTooltip)]
+    [Tooltip(forceVehicleSpeedTooltip)]
     public bool forceVehicleSpeed;
 
-    [Tooltip(fsTltip)]
+    [Tooltip(forcedSpeedTooltip)]
     public float forcedSpeedinKmh;
 
-    [Tooltip(maxSpeedTltip)]
+    [Tooltip(maxSpeedTooltip)]
     public float maxSpeedInKmh;
 
-    [Tooltip(accTltip)]
+    [Tooltip(accelerationTooltip)]
     public float accelerationInms2;
 
     /// <summary>
     /// The Range attribute only limits the Inspector slider; values set from code are not clamped
     /// to 0..10.
     /// </summary>
-    [Tooltip(brakeIntTltip)]
+    [Tooltip(brakeIntensityTooltip)]
     [Range(0f, 10f)]
     public int brakeIntensity;
 
-    [Tooltip(isPassTltip)]
+    [Tooltip(passiveNodeTooltip)]
     public bool isPasiveNode;
 }
 
@@ -71,24 +71,24 @@ public class NodeDefaultSettings
 [Serializable]
 public class RouteDefaultSettings
 {
-    private const string baseNameTlTip = "Base name used for the default route name creation";
-    private const string initSpeedTltip = "Entity speed in the first node when the route starts";
-    private const string loopTltip = "Start the route once again when the route finishes";
+    private const string baseNameTooltip = "Base name used for the default route name creation";
+    private const string initialSpeedTooltip = "Entity speed in the first node when the route starts";
+    private const string loopTooltip = "Start the route once again when the route finishes";
     /// <summary>
     /// Chooses which asset type a newly created route starts with.
     /// </summary>
-    private const string frEntotyTypetlTip = "From the types available, choose the one desired as default on the route creation";
+    private const string entityTypeTooltip = "From the types available, choose the one desired as default on the route creation";
 
-    [Tooltip(baseNameTlTip)]
+    [Tooltip(baseNameTooltip)]
     public string baseName;
 
-    [Tooltip(frEntotyTypetlTip)]
+    [Tooltip(entityTypeTooltip)]
     public AssetType FreeRouteEntityType;
 
-    [Tooltip(initSpeedTltip)]
+    [Tooltip(initialSpeedTooltip)]
     public float initialSpeedInKmh;
 
-    [Tooltip(loopTltip)]
+    [Tooltip(loopTooltip)]
     public bool loop;
 }
 

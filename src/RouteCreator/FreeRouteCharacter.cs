@@ -367,12 +367,12 @@ namespace RouteCreator
             if(!isBicycle){
 
                     //To add cars with different wheel transform pivots, such as trucks
-                    bool graphicsDescriptorsIsNull = ObjectUtil.IsNotNull(transform.GetComponent<SMKTrafficVehicleGraphicsDescriptor>() );
+                    bool hasGraphicsDescriptor = ObjectUtil.IsNotNull(transform.GetComponent<SMKTrafficVehicleGraphicsDescriptor>() );
 
                     bool wheelsHaveSameDiameter = true;
                     List<float> wheelRadius = new List<float>();
 
-                    if(graphicsDescriptorsIsNull){
+                    if(hasGraphicsDescriptor){
                         WheelsPivotDescriptor wheelDescriptor = transform.GetComponent<WheelsPivotDescriptor>();
                         List<VehicleTextureDescriptor.MyList> wheelsList = wheelDescriptor.TransformPivots;
                         List<Transform> transfList = new List<Transform>();
@@ -383,8 +383,8 @@ namespace RouteCreator
                         vehicleWheelTransforms = transfList.ToArray();
                         // If any radius differs from the first, the average of all radii is used
                         // instead.
-                        wheelRadius.ForEach(diameter => {
-                            if(diameter != wheelRadius[0])
+                        wheelRadius.ForEach(radius => {
+                            if(radius != wheelRadius[0])
                             {
                                 wheelsHaveSameDiameter = false;
                             }
@@ -495,7 +495,7 @@ namespace RouteCreator
         /// bound, which keeps the animator away from the blend region between the two clips. The
         /// midpoint is rounded to one decimal.
         /// </summary>
-        float avoidAnimTranstionSpeed(float lowerValueInKmh, float upperValueInKmh){
+        float avoidAnimTransitionSpeed(float lowerValueInKmh, float upperValueInKmh){
             decimal characterSpeedInKmh = decimal.Round((decimal)_characterSpeed.magnitude * 3.6M,1);
             decimal roundedMidSpeed = decimal.Round((decimal)(lowerValueInKmh + upperValueInKmh)/2, 1);
             if(characterSpeedInKmh > (decimal)lowerValueInKmh && characterSpeedInKmh < (decimal)upperValueInKmh){
@@ -511,7 +511,7 @@ namespace RouteCreator
 
         void updatePedestrianAnimation()
         {
-            animator.SetFloat("Speed", avoidAnimTranstionSpeed(5f,22f));
+            animator.SetFloat("Speed", avoidAnimTransitionSpeed(5f,22f));
 
             if(gameObject.name.Replace("(Clone)", "") == _settings.wheelChair.name){
             // The wheelchair's playback rate equals its speed in km/h. For example, 1 m/s gives a
@@ -551,9 +551,9 @@ namespace RouteCreator
                 // The children are collected first because detaching them while enumerating the
                 // transform would change the enumeration.
                 List<Transform> childrenList = new List<Transform>();
-                foreach (Transform children in _characterTransf)
+                foreach (Transform child in _characterTransf)
                 {
-                    childrenList.Add(children);
+                    childrenList.Add(child);
                 }
 
                 // The children are detached, the root alone is moved onto the rear axle, and then
@@ -565,9 +565,9 @@ namespace RouteCreator
                 
                 _characterTransf.parent = null;
 
-                foreach (Transform children in childrenList)
+                foreach (Transform child in childrenList)
                 {
-                    children.SetParent(_characterTransf);
+                    child.SetParent(_characterTransf);
                 }
             }else if(isLogsimVehicle){
 
@@ -595,9 +595,9 @@ namespace RouteCreator
                 Vector3 pivotCorrectionDisplacement = new Vector3(0, 0, PivotZTranslation);
 
                 List<Transform> childrenList = new List<Transform>();
-                foreach (Transform children in _characterTransf)
+                foreach (Transform child in _characterTransf)
                 {
-                    childrenList.Add(children);
+                    childrenList.Add(child);
                 }
 
                 _characterTransf.DetachChildren();
@@ -606,9 +606,9 @@ namespace RouteCreator
 
                 _characterTransf.parent = null;
 
-                foreach (Transform children in childrenList)
+                foreach (Transform child in childrenList)
                 {
-                    children.SetParent(_characterTransf);
+                    child.SetParent(_characterTransf);
                 }
             }else{
 

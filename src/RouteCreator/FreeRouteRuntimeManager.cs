@@ -83,7 +83,7 @@ namespace RouteCreator
             }));
         }
 
-        public void setInititalSpeed(string routeName, float speed) => Set(nameof(setInititalSpeed), route => route.InitialSpeedInKmh = speed, routeName, speed);
+        public void setInitialSpeed(string routeName, float speed) => Set(nameof(setInitialSpeed), route => route.InitialSpeedInKmh = speed, routeName, speed);
         public void setLoop(string routeName, bool loop) => Set(nameof(setLoop), route => route.Loop = loop, routeName, loop);
         public void setRouteLights(string routeName, bool lights) => Set(nameof(setRouteLights), route => route.Settings.lights = lights, routeName, lights);
         public void setRouteBackwards(string routeName, bool backwards) => Set(nameof(setRouteBackwards), route => route.Settings.backwards = backwards, routeName, backwards);
@@ -95,7 +95,7 @@ namespace RouteCreator
         public void resetRouteToSavedSettings(string routeName) => Set(nameof(resetRouteToSavedSettings), route => route.ResetToSavedSettings(), routeName);
 
         public bool isPlaying(string routeName) => _routes[routeName].IsPlaying;
-        public string getEntitiy(string routeName) => _routes[routeName].Entity;
+        public string getEntity(string routeName) => _routes[routeName].Entity;
         public float getInitialSpeed(string routeName) => _routes[routeName].InitialSpeedInKmh;
         public bool getLoop(string routeName) => _routes[routeName].Loop;
         public bool getEntityLights(string routeName) => _routes[routeName].Settings.lights;
@@ -105,7 +105,7 @@ namespace RouteCreator
         public float getEntityMaxSpeed(string routeName) => _routes[routeName].Settings.maxSpeedInKmh;
         public float getEntityAccel(string routeName) => _routes[routeName].Settings.accelerationInms2;
         public float getEntityBrakeIntensity(string routeName) => _routes[routeName].Settings.brakeIntensity;
-        public bool getEntityIsPasive(string routeName) => _routes[routeName].IsPassive;
+        public bool getEntityIsPassive(string routeName) => _routes[routeName].IsPassive;
         public bool getEntityHasCollided(string routeName) => _routes[routeName].HasCollided;
 
         public float getDistanceToUserVehicle(string routeName) => Vector3.Distance(EntityPosition(routeName), UserVehicle.position);

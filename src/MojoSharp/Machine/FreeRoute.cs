@@ -139,7 +139,7 @@ namespace MojoSharp.Machine
         public void GetEntity()
         {
             string routeName = Stack.PopString();
-            string res = _frRuntimeManager.getEntitiy(routeName);
+            string res = _frRuntimeManager.getEntity(routeName);
             Stack.Push(res);
         }
 
@@ -168,7 +168,7 @@ namespace MojoSharp.Machine
             // action methods, which marshal to the main thread.
             float initialSpeed = Stack.PopNumber();
             string routeName = Stack.PopString();
-            _frRuntimeManager.setInititalSpeed(routeName, initialSpeed);
+            _frRuntimeManager.setInitialSpeed(routeName, initialSpeed);
         }
 
         [ClassMethod("bool", "string routeName", "Get if route loops")]
@@ -241,9 +241,9 @@ namespace MojoSharp.Machine
         public void SetRouteBrakeIntensity()
         {
             // The number is truncated toward zero, so 2.9 gives 2 and -1.5 gives -1.
-            int breakIntensity = (int)Stack.PopNumber();
+            int brakeIntensity = (int)Stack.PopNumber();
             string routeName = Stack.PopString();
-            _frRuntimeManager.setRouteBrakeIntensity(routeName, breakIntensity);
+            _frRuntimeManager.setRouteBrakeIntensity(routeName, brakeIntensity);
         }
 
         [ClassMethod("void", "string routeName", "Set route settings to initial loaded values")]
@@ -313,7 +313,7 @@ namespace MojoSharp.Machine
         public void GetEntityIsPassive()
         {
             string routeName = Stack.PopString();
-            bool res = _frRuntimeManager.getEntityIsPasive(routeName);
+            bool res = _frRuntimeManager.getEntityIsPassive(routeName);
             Stack.Push(res);
         }
 
