@@ -21,7 +21,7 @@ public class SMKTimeManager : ITickable
     [Inject]
     private void Construct(IContextService contextService)
     {
-        if (contextService.OriginalExerciseParameteres.TryGetValue("SESSION_TIME", out var sessionTime))
+        if (contextService.OriginalExerciseParameters.TryGetValue("SESSION_TIME", out var sessionTime))
         {
             _sessionTime = float.Parse(sessionTime, CultureInfo.InvariantCulture);
         }

@@ -272,7 +272,7 @@ namespace TellaDor.Tests
         [Fact]
         public void Timer()
         {
-            _sim.Resolve<IContextService>().OriginalExerciseParameteres["SESSION_TIME"] = "3";
+            _sim.Resolve<IContextService>().OriginalExerciseParameters["SESSION_TIME"] = "3";
             var panel = Panel(typeof(HCOM_IG_Timer), typeof(HDES_IG_Timer));
             var timer = panel.GetComponent<HDES_IG_Timer>();
             timer.tenMinute = Child<Text>(panel);

@@ -41,8 +41,8 @@ namespace TellaDor.Tests
         public void Environment()
         {
             using var sim = new Simulation();
-            sim.Resolve<IContextService>().OriginalExerciseParameteres["WEATHER"] = "RAINY";
-            sim.Resolve<IContextService>().OriginalExerciseParameteres["WIND_DIRECTION"] = "east";
+            sim.Resolve<IContextService>().OriginalExerciseParameters["WEATHER"] = "RAINY";
+            sim.Resolve<IContextService>().OriginalExerciseParameters["WIND_DIRECTION"] = "east";
             var environment = sim.Resolve<IEnvironmentService>();
             var changes = 0;
             environment.OnEnvConfiguration += _ => changes++;

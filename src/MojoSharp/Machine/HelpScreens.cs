@@ -107,7 +107,7 @@ namespace MojoSharp.Machine
         public void Show()
         {
             var height = Stack.PopNumber();
-            var witdh = Stack.PopNumber();
+            var width = Stack.PopNumber();
             var yPos = Stack.PopNumber();
             var xPos = Stack.PopNumber();
             // Unlike the Environment commands, the name is not upper-cased, so it must match the
@@ -116,7 +116,7 @@ namespace MojoSharp.Machine
 
             MainThread.Execute(() =>
             {
-                specialScreen.ShowScreen(screen, xPos, yPos, witdh, height);
+                specialScreen.ShowScreen(screen, xPos, yPos, width, height);
             });
         }
 

@@ -12,7 +12,7 @@ namespace MojoSharp.Machine
         // FIELDS & PROPERTIES -------------------------------------------------
 
         [Inject]
-        private TrainingManagerSceneService _tmSceneryService;
+        private TrainingManagerSceneService _tmSceneService;
 
         // CONSTRUCTION --------------------------------------------------------
 
@@ -33,13 +33,13 @@ namespace MojoSharp.Machine
             var trigger = Context.GetSmartObject(triggerName).ParentObject;
             
             // The navigation system is switched on from the main thread.
-            MainThread.Execute(() => _tmSceneryService.setNavigationSystemActive.Invoke(trigger));
+            MainThread.Execute(() => _tmSceneService.setNavigationSystemActive.Invoke(trigger));
         }
 
         [ClassMethod("void", "Navigation system stop and remove from screen")]
         public void Stop()
         {
-            MainThread.Execute(() => _tmSceneryService.stopNavigationSystem.Invoke());
+            MainThread.Execute(() => _tmSceneService.stopNavigationSystem.Invoke());
         }
     }
 }

@@ -10,7 +10,7 @@ namespace TellaDor.HUD
         /// <summary>
         /// Loads the HUD's sprite atlases.
         /// </summary>
-        protected HUDAtlasLoader hqm = new HUDAtlasLoader();
+        protected HUDAtlasLoader atlasLoader = new HUDAtlasLoader();
 
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {

@@ -182,10 +182,10 @@ namespace TellaDor.HUD
 			UnsubscribeToBus();
 			// ToList copies the keys first because assigning null to an entry while enumerating
 			// Keys would invalidate the enumerator.
-			foreach (var sprite in sprites.Keys.ToList())
+			foreach (var key in sprites.Keys.ToList())
 			{
-				sprites[sprite].Clear();
-				sprites[sprite] = null;
+				sprites[key].Clear();
+				sprites[key] = null;
 			}
 			sprites.Clear();
 			// After Close the dictionary is null, so AddSprite would recreate it but ApplyOnPanel

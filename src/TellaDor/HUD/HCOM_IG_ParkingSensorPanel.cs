@@ -15,7 +15,7 @@ namespace TellaDor.HUD {
         protected HDES_IG_ParkingSensorPanel parkingSensorDescriptor;
         private SpriteAtlas atlas;
         bool activated;
-        bool isDeactived;
+        bool isDeactivated;
 
         VehicleDynamics.IVehicleService vehicleService;
         IVehiclePerceptionController vehiclePerception;
@@ -27,7 +27,7 @@ namespace TellaDor.HUD {
             vehicleService.SubscribeVehicleReady(onServiceReady);
             // The atlas can still be unset until HandleOnAtlasReady runs. ShowComponent reads
             // sprites from it once the sensor is active.
-            atlas = hqm.GetSpriteAtlas("HUD_IG_Atlas.spriteatlas", HandleOnAtlasReady);
+            atlas = atlasLoader.GetSpriteAtlas("HUD_IG_Atlas.spriteatlas", HandleOnAtlasReady);
         }
 
         private void onServiceReady()
@@ -51,7 +51,7 @@ namespace TellaDor.HUD {
         void Start()
         {
             activated = false;
-            isDeactived = true;
+            isDeactivated = true;
         }
 
         /// <summary>
@@ -102,12 +102,12 @@ namespace TellaDor.HUD {
                     parkingSensorDescriptor.RightSensorImage.sprite = atlas.GetSprite("IG_IconParkingSensorOff");
                     SetDistanceInMeters(-1);
                 }
-                // isDeactived is true only on the first active frame after a hide, so the slide-in
+                // isDeactivated is true only on the first active frame after a hide, so the slide-in
                 // plays once per activation.
-                ShowPanel(isDeactived);
-                isDeactived = false;
+                ShowPanel(isDeactivated);
+                isDeactivated = false;
             }
-            else if (!isDeactived)
+            else if (!isDeactivated)
             {
                 HideComponent();
             }
@@ -146,7 +146,7 @@ namespace TellaDor.HUD {
             parkingSensorBody["slidingBody_parkingSensor"].speed = -1.0f;
             parkingSensorHeader.Play();
             parkingSensorBody.Play();
-            isDeactived = true;
+            isDeactivated = true;
         }
 
         private void OnEnable()

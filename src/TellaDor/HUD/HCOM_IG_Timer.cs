@@ -28,7 +28,7 @@ namespace TellaDor.HUD {
             _waitForSecRT = new WaitForSecondsRealtime(1f);
             base.InitializeComponent(screen, descriptor);
 
-            ExerciseTime = float.Parse(_contextService.OriginalExerciseParameteres["SESSION_TIME"]);
+            ExerciseTime = float.Parse(_contextService.OriginalExerciseParameters["SESSION_TIME"]);
             ParseDescriptor(descriptor);
 
             if(ObjectUtil.IsNotNull(SmkTimeManager))

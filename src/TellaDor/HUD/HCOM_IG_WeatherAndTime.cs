@@ -21,7 +21,7 @@ namespace TellaDor.HUD {
         [Inject]
         public void PostInject()
         {
-            atlas = hqm.GetSpriteAtlas("HUD_IG_Atlas.spriteatlas", HandleOnAtlasReady); 
+            atlas = atlasLoader.GetSpriteAtlas("HUD_IG_Atlas.spriteatlas", HandleOnAtlasReady); 
         }
 
         private void HandleOnAtlasReady(UnityEngine.Object commonAtlas)

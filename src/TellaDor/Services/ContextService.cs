@@ -12,7 +12,7 @@ namespace TellaDor.Services
     {
         public static readonly string DefaultPath = Path.Combine(AppContext.BaseDirectory, "Settings", "ExerciseParameters.txt");
 
-        public Dictionary<string, string> OriginalExerciseParameteres { get; } = File.ReadAllLines(DefaultPath)
+        public Dictionary<string, string> OriginalExerciseParameters { get; } = File.ReadAllLines(DefaultPath)
             .Where(line => line.Contains('='))
             .Select(line => line.Split(new[] { '=' }, 2))
             .ToDictionary(pair => pair[0].Trim(), pair => pair[1].Trim());

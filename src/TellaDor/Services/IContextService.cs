@@ -7,6 +7,6 @@ namespace TellaDor.Services
     /// </summary>
     public interface IContextService
     {
-        Dictionary<string, string> OriginalExerciseParameteres { get; }
+        Dictionary<string, string> OriginalExerciseParameters { get; }
     }
 }

@@ -33,7 +33,7 @@ namespace TellaDor.Services.EnvironmentService
 
         protected virtual void SetContextVariables()
         {
-            var parameters = _contextService.OriginalExerciseParameteres;
+            var parameters = _contextService.OriginalExerciseParameters;
             _environmentConfigurationOverride.CurrentWeather = Read(parameters, "WEATHER", EnvironmentParams.TWeather.SUNNY);
             _environmentConfigurationOverride.CurrentDaytime = Read(parameters, "DAYTIME", EnvironmentParams.TDaytime.DAY);
             _environmentConfigurationOverride.CurrentIntensity = Read(parameters, "INTENSITY", EnvironmentParams.TIntensity.NONE);
