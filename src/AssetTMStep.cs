@@ -51,8 +51,8 @@ public class AssetTMStep : BaseTrainingManagerStep
         /** Add special components which can't be added in the editor. */
         spawned.GetComponentInChildren<TMSpecialComponents>().AddComponents();
 
-        var smartGo = spawned.GetComponentsInChildren<SmartObject>();
-        if (smartGo.Length > 0)
+        var smartObjects = spawned.GetComponentsInChildren<SmartObject>();
+        if (smartObjects.Length > 0)
         {
             foreach (var script in asset.Scripts)
             {
@@ -60,8 +60,8 @@ public class AssetTMStep : BaseTrainingManagerStep
                 {
                     // Each script is added to every SmartObject; a failure stops that script for
                     // the remaining objects but later scripts still run.
-                    foreach (var sgo in smartGo)
-                        sgo.AddMethod(script.MethodName, GetCompiledCode(script));
+                    foreach (var smartObject in smartObjects)
+                        smartObject.AddMethod(script.MethodName, GetCompiledCode(script));
                 }
                 catch
                 {
@@ -70,9 +70,9 @@ public class AssetTMStep : BaseTrainingManagerStep
             }
 
             // Only the first SmartObject is registered with the scene service.
-            if (smartGo.Length > 0)
+            if (smartObjects.Length > 0)
             {
-                TmService.AddSmartObject(smartGo[0]);
+                TmService.AddSmartObject(smartObjects[0]);
             }
         }
         else
@@ -129,19 +129,19 @@ public class AssetTMStep : BaseTrainingManagerStep
         }
     }
 
-    private void InitIndication(GameObject prefab, TrainingManager.TMAsset asset)
+    private void InitIndication(GameObject spawned, TrainingManager.TMAsset asset)
     {
-        prefab.GetComponentInChildren<BoxCollider>().isTrigger = true;
+        spawned.GetComponentInChildren<BoxCollider>().isTrigger = true;
 
         if (asset.Vertical)
         {
-            prefab.AddComponent<OccilatePosition>();
+            spawned.AddComponent<OccilatePosition>();
         }
     }
     
-    private void InitCone(GameObject prefab, TrainingManager.TMAsset asset)
+    private void InitCone(GameObject spawned, TrainingManager.TMAsset asset)
     {
-        var coneInteraction = prefab.GetComponentInChildren<ConeInteraction>();
+        var coneInteraction = spawned.GetComponentInChildren<ConeInteraction>();
         if (coneInteraction != null)
         {
             coneInteraction.OriginalPosition = asset.Position;

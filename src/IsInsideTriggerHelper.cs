@@ -32,14 +32,14 @@ public class IsInsideTriggerHelper : MonoBehaviour
     private Vector3 _uvBoundsCentre;
     private Vector3 _uvMeshExtents;
 
-    // Bounds of all IUsrVehicles
+    // Bounds of all IUserVehicles
     private IUserVehicle[] _trailers;
     private bool _hasTrailers;
     private int _trailerCount;
 
     // Bounds centre and extents for trailer i.
     private Vector3[] _trailerCentres;
-    private Vector3[] _trilerMeshExtents;
+    private Vector3[] _trailerMeshExtents;
 
     // World and local position of the corners
     private readonly Vector3[] _localCornersPos = new Vector3[4];
@@ -108,7 +108,7 @@ public class IsInsideTriggerHelper : MonoBehaviour
             }
 
             _trailerCentres     = trailerCentres.ToArray();
-            _trilerMeshExtents = trailerMeshBounds.ToArray();
+            _trailerMeshExtents = trailerMeshBounds.ToArray();
         }
     }
 
@@ -162,10 +162,10 @@ public class IsInsideTriggerHelper : MonoBehaviour
                 uvRight   = _trailers[i].Model3D.transform.right;
                 var indices = GetVertexIndices(i);
 
-                _localCornersPos[0] = new Vector3(-_trilerMeshExtents[i].x, 0f, _trilerMeshExtents[i].z);
-                _localCornersPos[1] = new Vector3(-_trilerMeshExtents[i].x, 0f, -_trilerMeshExtents[i].z);
-                _localCornersPos[2] = new Vector3(_trilerMeshExtents[i].x,  0f, -_trilerMeshExtents[i].z);
-                _localCornersPos[3] = new Vector3(_trilerMeshExtents[i].x, 0f, _trilerMeshExtents[i].z);
+                _localCornersPos[0] = new Vector3(-_trailerMeshExtents[i].x, 0f, _trailerMeshExtents[i].z);
+                _localCornersPos[1] = new Vector3(-_trailerMeshExtents[i].x, 0f, -_trailerMeshExtents[i].z);
+                _localCornersPos[2] = new Vector3(_trailerMeshExtents[i].x,  0f, -_trailerMeshExtents[i].z);
+                _localCornersPos[3] = new Vector3(_trailerMeshExtents[i].x, 0f, _trailerMeshExtents[i].z);
                 
                 var localPosIndex = 0;
                 // Slots are filled in the same corner order as for the main vehicle, so the loop

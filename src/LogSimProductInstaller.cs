@@ -18,7 +18,7 @@ public class LogSimProductInstaller : ProductInstaller
     {
         InstallPlugins();
         InstallAlgoryxService();
-        InstallDymanicObjectsService();
+        InstallDynamicObjectsService();
         InstallNetworkPhysicsManager();
         // The factory takes an int and a callback receiving the created vehicle.
         Container.BindIFactory<int, System.Action<IUserVehicle>, IUserVehicle>().FromFactory<VehicleFactory.AlgoryxUserVehicleFactory>();
@@ -45,7 +45,7 @@ public class LogSimProductInstaller : ProductInstaller
         Container.Bind<ICargoCollisionPlugin>().To<CargoCollisionPlugin>().AsSingle();
     }
 
-    private void InstallDymanicObjectsService()
+    private void InstallDynamicObjectsService()
     {
         Container.Bind<ISceneObjectsService>().To<SceneObjectsService>().AsSingle();
         Container.Bind<ISceneService>().To<SceneObjectsService>().AsSingle();

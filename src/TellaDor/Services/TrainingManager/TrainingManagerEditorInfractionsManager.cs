@@ -112,8 +112,8 @@ namespace TellaDor.Services.TrainingManager
 
             string requestXML = XMLUtils.ConvertToString(request);
 
-            SMKsocratesCOMDLL.socratesSOAP sMKsocratesCOMDLL = new SMKsocratesCOMDLL.socratesSOAP();
-            string comResult = sMKsocratesCOMDLL.sendSOAPMessage(requestXML);
+            SMKsocratesCOMDLL.socratesSOAP socrates = new SMKsocratesCOMDLL.socratesSOAP();
+            string comResult = socrates.sendSOAPMessage(requestXML);
             ResponseInfractions(comResult);
 
         }

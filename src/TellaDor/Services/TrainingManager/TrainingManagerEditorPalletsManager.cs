@@ -22,10 +22,10 @@ namespace TellaDor.Services.TrainingManager
         public void SetItem(TrainingManager.TMPallet item)
         {
 
-            TrainingManager.TMPallet PalletToModify = _exerciseTemplate.TrainingManagerExercise.GetPallet(item.Id);
-            if (ObjectUtil.IsNotNull(PalletToModify))
+            TrainingManager.TMPallet palletToModify = _exerciseTemplate.TrainingManagerExercise.GetPallet(item.Id);
+            if (ObjectUtil.IsNotNull(palletToModify))
             {
-                _exerciseTemplate.TrainingManagerExercise.ModifyPallet(item, PalletToModify);
+                _exerciseTemplate.TrainingManagerExercise.ModifyPallet(item, palletToModify);
             }
             else
             {
