@@ -59,13 +59,13 @@ public class BasicDatabusReader : MonoBehaviour
                 switch ((int)data.Value)
                 {
                     case 0:
-                        gear.text = string.Format("Gear Rear");
+                        gear.text = "Gear Rear";
                         break;
                     case 1:
-                        gear.text = string.Format("Gear Neutral");
+                        gear.text = "Gear Neutral";
                         break;
                     case 2:
-                        gear.text = string.Format("Gear Direct");
+                        gear.text = "Gear Direct";
                         break;
                 }
             }

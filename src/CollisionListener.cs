@@ -39,9 +39,8 @@ public class CollisionListener : ContactEventListener
             return KeepContactPolicy.KEEP_CONTACT;
         }
 
-        KeepContactPolicy si = KeepContactPolicy.KEEP_CONTACT;
         // With no callback set, the contact is kept.
-        return _impactCallback?.Invoke(arg0, contactInfo) ?? si;
+        return _impactCallback?.Invoke(arg0, contactInfo) ?? KeepContactPolicy.KEEP_CONTACT;
     }
 
     public override KeepContactPolicy contact(double arg0, GeometryContact contactInfo)
@@ -56,8 +55,7 @@ public class CollisionListener : ContactEventListener
             return KeepContactPolicy.KEEP_CONTACT;
         }
 
-        KeepContactPolicy si = KeepContactPolicy.KEEP_CONTACT;
-        return _contactCallback?.Invoke(arg0, contactInfo) ?? si;
+        return _contactCallback?.Invoke(arg0, contactInfo) ?? KeepContactPolicy.KEEP_CONTACT;
     }
 
     /// <summary>

@@ -50,7 +50,7 @@ public class SensorListener : ContactEventListener
         _lastTime = time;
 
         // The window is used up before this check, so sensor hits count against it too.
-        if ((contactInfo.geometry(objectA).isSensor() || contactInfo.geometry(objectB).isSensor()))
+        if (contactInfo.geometry(objectA).isSensor() || contactInfo.geometry(objectB).isSensor())
         {
             Debug.Log("Is Sensor " + contactInfo.geometry((uint)(contactInfo.geometry(objectA).isSensor() ? objectA : objectB)).getName());
         }

@@ -257,7 +257,7 @@ namespace RouteCreator
                         // we separate the wheels that are directional from the front links ones
 
                         logSimVehicleDirectionWheels = new Transform[] { wheels[2] };
-                        logSimVehicleForwardOnlyWheels = new Transform[] { wheels[0], wheels[1] }; ;
+                        logSimVehicleForwardOnlyWheels = new Transform[] { wheels[0], wheels[1] };
                         
                     }else if(forkPartsDescriptor != null && wheels.Count == 4)
                     {
@@ -320,9 +320,7 @@ namespace RouteCreator
 
 		public void move(Vector3 floorPosition, bool isBackwards)
 		{
-            Vector3 pos = this.transform.position;
-
-            this.transform.position = new Vector3(floorPosition.x, floorPosition.y,floorPosition.z);
+            this.transform.position = floorPosition;
         
             switch (type) 
             {

@@ -115,8 +115,7 @@ namespace MojoSharp.Machine
         public void IsPlaying()
         {
             string routeName = Stack.PopString();
-            bool res = false;
-            res = _frRuntimeManager.isPlaying(routeName);
+            bool res = _frRuntimeManager.isPlaying(routeName);
             Stack.Push(res);
         }
 
@@ -281,7 +280,7 @@ namespace MojoSharp.Machine
         public void GetEntitySpeed()
         {
             string routeName = Stack.PopString();
-            float res = _frRuntimeManager.getEntitySpeed((routeName));
+            float res = _frRuntimeManager.getEntitySpeed(routeName);
             Stack.Push(res);
         }
 
@@ -298,7 +297,7 @@ namespace MojoSharp.Machine
         {
             string routeName = Stack.PopString();
             float res = _frRuntimeManager.getEntityAccel(routeName);
-            Stack.Push(res); ;
+            Stack.Push(res);
         }
 
         [ClassMethod("float", "string routeName", "Get entity's instant brake intensity")]

@@ -25,7 +25,7 @@ namespace TellaDor.HUD {
         private RectTransform _overlayCanvas;
         private RectTransform _arrowSpriteRectTransform;
         private int _textUpdateCounter;
-        private MojoSharp.SmartObjects.SmartTrigger _targetSmartTrigger;
+        private SmartTrigger _targetSmartTrigger;
 
         [Inject] TrainingManagerSceneService _tmSceneService;
 
@@ -150,7 +150,6 @@ namespace TellaDor.HUD {
             float dist = Vector3.Distance(_vehicleService.MainVehicle.Model3D.transform.position, _target.position);
             // The distance is shown in whole metres, the fraction dropped.
             _descriptor.distanceText.text = ((int)dist).ToString() + " m";
-            return;
         }
 
         public override void ShowComponent(object screenData)

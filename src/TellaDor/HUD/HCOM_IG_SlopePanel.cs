@@ -109,8 +109,7 @@ namespace TellaDor.HUD
 
         protected virtual void SetSlopeText(int s_slope)
         {
-            int temp = Mathf.Abs(s_slope);
-            infSlopeText.text = string.Format("{0}%", temp);
+            infSlopeText.text = string.Format("{0}%", Mathf.Abs(s_slope));
         }
 
         protected virtual void UpdateSlopeRotation(bool positive)

@@ -21,10 +21,8 @@ namespace TellaDor.Services.TrainingManager
 
         public void SetItem(TrainingManager.TMAsset item)
         {
-            // The asset is looked up once more in the condition below; both lookups use the same
-            // id and must give the same result.
             TrainingManager.TMAsset assetToModify = _exerciseTemplate.TrainingManagerExercise.GetAsset(item.Id);
-            if (ObjectUtil.IsNotNull(_exerciseTemplate.TrainingManagerExercise.GetAsset(item.Id)))
+            if (ObjectUtil.IsNotNull(assetToModify))
             {
                 _exerciseTemplate.TrainingManagerExercise.ModifyAsset(item, assetToModify);
             }
