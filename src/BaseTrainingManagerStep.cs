@@ -45,19 +45,19 @@ public abstract class BaseTrainingManagerStep
         return new Compiler().Compile(FileIO.ReadScript(TmService.GetExerciseFolder(), script.FileName));
     }
 
-    protected virtual void LoadScripts(SmartObject smartGo, List<TrainingManager.TMScript> scripts, object optionalArgInOverride = null)
+    protected virtual void LoadScripts(SmartObject smartObject, List<TrainingManager.TMScript> scripts, object optionalArgInOverride = null)
     {
         foreach (var script in scripts)
         {
             try
             {
-                smartGo.AddMethod(script.MethodName, GetCompiledCode(script));
+                smartObject.AddMethod(script.MethodName, GetCompiledCode(script));
             }
             catch (ParseException)
             {
                 var baseError = "TM exercise parsing error in script ";
-                var concreteError = smartGo.ParentObject == null ?
-                    script.FileName : script.MethodName + " of " + smartGo.ParentObject.name + ".\nScript file name: " + script.FileName;
+                var concreteError = smartObject.ParentObject == null ?
+                    script.FileName : script.MethodName + " of " + smartObject.ParentObject.name + ".\nScript file name: " + script.FileName;
                     
                 Debug.LogError(baseError + concreteError);
             }
