@@ -102,8 +102,8 @@ namespace TellaDor.HUD {
                     parkingSensorDescriptor.RightSensorImage.sprite = atlas.GetSprite("IG_IconParkingSensorOff");
                     SetDistanceInMeters(-1);
                 }
-                // isDeactivated is true only on the first active frame after a hide, so the slide-in
-                // plays once per activation.
+                // isDeactivated is true only on the first active frame after a hide, so the
+                // slide-in plays once per activation.
                 ShowPanel(isDeactivated);
                 isDeactivated = false;
             }
